@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class BezierCurve : MonoBehaviour
+{
+    public Vector3[] points;
+
+    public Vector3 GetPoint(float t)
+    {
+        // Points are in local space, and the first four are required.
+        return transform.TransformPoint(Bezier.GetPoint(points[0], points[1], points[2], points[3], t));
+    }
+
+    public Vector3 GetVelocity(float t)
+    {
+        // Subtracting the position leaves only rotation and scale applied, as suits a direction.
+        return transform.TransformPoint(Bezier.GetFirstDerivative(points[0], points[1], points[2], points[3], t)) - transform.position;
+    }
+
+    public Vector3 GetDirection(float t)
+    {
+        return GetVelocity(t).normalized;
+    }
+
+    /// <summary>
+    /// Unity calls Reset when the component is added or reset; it sets four points along +x.
+    /// </summary>
+    public void Reset()
+    {
+        points = new Vector3[]
+        {
+            new Vector3(1f, 0f, 0f),
+            new Vector3(2f, 0f, 0f),
+            new Vector3(3f, 0f, 0f),
+            new Vector3(4f, 0f, 0f)
+        };
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FlyPath : MonoBehaviour {
+
+	public static BezierSpline path;
+
+	void Awake()
+	{
+		path = GetComponent<BezierSpline>();
+	}
+}

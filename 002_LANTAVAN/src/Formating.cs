@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+public static class Formating{
+
+    public static string FormatDateTime(TimeSpan time){
+
+        int hours = Mathf.RoundToInt((float)time.TotalHours);
+        if(hours > 0)
+        {
+            return string.Format("{0}H {1}M",hours,time.Minutes);
+        }
+        int mins = Mathf.RoundToInt((float)time.TotalMinutes);
+        if(mins > 0)
+        {
+            return string.Format("{0}M",mins);
+        }
+        
+        int secs = (int)time.TotalSeconds;
+        return string.Format("{0}S",secs);
+    }
+	
+}

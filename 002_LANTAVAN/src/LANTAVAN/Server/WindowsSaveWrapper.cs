@@ -1,0 +1,48 @@
+using UnityEngine;
+
+using System;
+
+namespace LANTAVAN.Server
+{
+	public class WindowsSaveWrapper : IServer
+	{
+
+		/// <summary>
+		/// Initialization... maybe log the user in, idk?
+		/// </summary>
+		/// <param name="callback">Callback.</param>
+		public void Init(Action callback)
+		{
+			Debug.Log("WindowsSaveWrapper - Initialized.");
+
+			if (callback != null)
+			{
+				callback();
+			}
+		}
+
+		/// <summary>
+		/// Check if the user is fully and properly authenticated against their gamer service.
+		/// </summary>
+		/// <returns><c>true</c>, if authenticated was good, <c>false</c> otherwise.</returns>
+		public bool Authenticated()
+		{
+			return false;
+		}
+
+		public void Save(string fileName, byte[] state, Action<ServerResult> callback)
+		{
+			throw new NotImplementedException();
+		}
+
+		public ServerResult<byte[]> Load(string fileName)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Load(string fileName, Action<ServerResult<byte[]>> callback)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}
