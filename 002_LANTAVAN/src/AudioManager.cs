@@ -108,6 +108,15 @@ public class AudioManager : MonoBehaviour
         return PlaySound(sound, 1, 1, loop);
     }
     /// <summary>
+    /// Plays the sound like PlaySound, at that volume. The pool has no 3D sources, so the position
+    /// and group do not change how it sounds.
+    /// </summary>
+    public static AudioSource Play3DSound(SoundFX sound, Vector3 position, float volume, string group = null)
+    {
+        return PlaySound(sound, volume);
+    }
+
+    /// <summary>
     /// The delay runs as a coroutine on the manager, counted in scaled game time.
     /// </summary>
     public static void PlaySoundWithDelay(SoundFX sound, float volume, float pitch, float delay)
@@ -124,7 +133,7 @@ public class AudioManager : MonoBehaviour
        
     }
 
-    public static AudioSource PlaySound(AudioClip clip, float volume,float pitch, bool loop = false)
+    public static AudioSource PlaySound(AudioClip clip, float volume = 1,float pitch = 1, bool loop = false)
     {
 
 		// An effects setting below 0.01 counts as muted: no source is taken and null is returned,

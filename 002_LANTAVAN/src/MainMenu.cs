@@ -61,7 +61,7 @@ public class MainMenu : UIState
 		// Map centring is handed to the state machine as the transition's center action.
 		Action<Action> centerMap = Map.CenterMap;
 
-		StateMachine.LoadState (State.InGame, centerAction : centerMap);
+		StateMachine.LoadState (State.InGame, transition : centerMap);
 
 		AudioManager.MenuBeep ();
 
@@ -72,7 +72,7 @@ public class MainMenu : UIState
 	{
 		Action<Action> centerMap = Map.CenterMap;
 
-		HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, centerAction : centerMap);
+		HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, transition : centerMap);
 		// The store returns to Home when it exits.
 		store.exitState = State.Home;
 

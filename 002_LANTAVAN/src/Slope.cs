@@ -56,7 +56,7 @@ public class Slope : MonoBehaviour
         }
         return curve;
     }
-    public static float DetermineOffset(float targetX, float diameter)
+    public static float DetermineOffset(float targetX, float diameter = 0)
     {
         float left = 0f;
         float right = 1f;
@@ -86,7 +86,7 @@ public class Slope : MonoBehaviour
         }
         return time;
     }
-    public static Vector3 GetPos(float time, float radius)
+    public static Vector3 GetPos(float time, float radius = 0)
     {
         float normTime = NormaliseTime(time, radius);
         Vector3 perp = FindPerpendicular(path.GetDirection(normTime));

@@ -3,27 +3,6 @@ using System.Collections.Generic;
 using LANTAVAN.Server;
 using UnityEngine;
 
-public enum State
-{
-    None,
-    Home,
-    Hammers,
-    Achievements,
-	Shop,
-    World,
-    InGame,
-    GameOver,
-    Highscore,
-	Pause,
-
-    //Tutorials
-    Basic,
-    World2Start,
-    StopBombs,
-    Powerups,
-    HardLow
-};
-
 /// <summary>
 /// Script that handles where and what the game state is. Controls UIState's and how they behave.
 /// Singleton-ish frameworkish thing which is a bit of a mess that surely everyone will hate me by the end of the tutorial series.
@@ -94,7 +73,7 @@ public class StateMachine : MonoBehaviour
     /// Causes the game to reload entirely, from the root scene. Is especially useful if you need to get null instances, or something else in a corner case.
     /// Additionally, a state argument can be sent so that the game begins in a certain place specifically upon reload.
     /// </summary>
-    public static void ResetGame(State defaultState)
+    public static void ResetGame(State defaultState = State.InGame)
     {
         DefaultState = defaultState;
         _instance.ExitCurrentState();

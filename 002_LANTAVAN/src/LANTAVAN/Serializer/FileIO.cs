@@ -30,7 +30,7 @@ namespace LANTAVAN.Serializer {
         /// <param name="obj"> the object to convert </param>
         /// <param name="secure"> whether to encrypt the process or not </param>
         /// <returns> the data generated for the file io </returns>
-        public static byte[] SerializeToBytes(object obj, bool secure) {
+        public static byte[] SerializeToBytes(object obj, bool secure = false) {
             return SerializerInterface.SerializeToBytes(obj, secure);
         }
 
@@ -84,7 +84,7 @@ namespace LANTAVAN.Serializer {
         /// <param name="bytes"> the data to convert </param>
         /// <param name="secure"> whether to decrypt the process </param>
         /// <returns> the object generated from the given data </returns>
-        public static T Deserialize<T>(byte[] bytes, bool secure) {
+        public static T Deserialize<T>(byte[] bytes, bool secure = false) {
             return SerializerInterface.Deserialize<T>(bytes, secure);
         }
 

@@ -1,0 +1,114 @@
+// Stand-in for the Heyzap ad service (Heyzap): Fetch makes an ad available and reports "available"; Show
+// reports the states a real show goes through to the display listener; interstitials and videos fetch by
+// themselves from Start on; banners and the mediation test suite print.
+using System;
+
+namespace Heyzap
+{
+    public delegate void AdDisplayListener(string state, string tag);
+
+    public static class HeyzapAds
+    {
+        public const int FLAG_NO_OPTIONS = 0;
+
+        public static void Start(string publisherId, int options)
+        {
+            Console.WriteLine("Heyzap: started for " + publisherId);
+            HZInterstitialAd.Unit.Fetch();
+            HZVideoAd.Unit.Fetch();
+        }
+
+        public static void ShowMediationTestSuite() { Console.WriteLine("Heyzap: mediation test suite shown"); }
+    }
+
+    public class HZShowOptions
+    {
+        public string Tag = "default";
+    }
+
+    public class HZIncentivizedShowOptions : HZShowOptions { }
+
+    public class HZBannerShowOptions
+    {
+        public const string POSITION_TOP = "top";
+        public const string POSITION_BOTTOM = "bottom";
+        public string Position = POSITION_BOTTOM;
+    }
+
+    internal sealed class AdUnit
+    {
+        readonly string _kind;
+        readonly bool _incentivised;
+        bool _available;
+        internal AdDisplayListener listener;
+
+        internal AdUnit(string kind, bool incentivised)
+        {
+            _kind = kind;
+            _incentivised = incentivised;
+        }
+
+        internal bool Available { get { return _available; } }
+
+        void Report(string state, string tag)
+        {
+            Console.WriteLine("Heyzap: " + _kind + " " + state);
+            if (listener != null) listener(state, tag);
+        }
+
+        internal void Fetch()
+        {
+            if (_available) return;
+            _available = true;
+            Report("available", "default");
+        }
+
+        internal void Show(HZShowOptions options)
+        {
+            string tag = (options ?? new HZShowOptions()).Tag;
+            if (!_available)
+            {
+                Report("failed", tag);
+                return;
+            }
+            _available = false;
+            Report("show", tag);
+            Report("audio_starting", tag);
+            if (_incentivised) Report("incentivized_result_complete", tag);
+            Report("audio_finished", tag);
+            Report("hide", tag);
+            if (!_incentivised) Fetch();
+        }
+    }
+
+    public static class HZInterstitialAd
+    {
+        internal static readonly AdUnit Unit = new AdUnit("interstitial", false);
+        public static void SetDisplayListener(AdDisplayListener listener) { Unit.listener = listener; }
+        public static bool IsAvailable() { return Unit.Available; }
+        public static void Show() { Unit.Show(null); }
+    }
+
+    public static class HZVideoAd
+    {
+        internal static readonly AdUnit Unit = new AdUnit("video", false);
+        public static bool IsAvailable() { return Unit.Available; }
+        public static void ShowWithOptions(HZShowOptions options) { Unit.Show(options); }
+    }
+
+    public static class HZIncentivizedAd
+    {
+        static readonly AdUnit Unit = new AdUnit("incentivized", true);
+        public static void SetDisplayListener(AdDisplayListener listener) { Unit.listener = listener; }
+        public static void Fetch() { Unit.Fetch(); }
+        public static bool IsAvailable() { return Unit.Available; }
+        public static void Show() { Unit.Show(null); }
+        public static void ShowWithOptions(HZIncentivizedShowOptions options) { Unit.Show(options); }
+    }
+
+    public static class HZBannerAd
+    {
+        public static void ShowWithOptions(HZBannerShowOptions options) { Console.WriteLine("Heyzap: banner shown at the " + options.Position); }
+        public static void Destroy() { Console.WriteLine("Heyzap: banner destroyed"); }
+    }
+}
