@@ -425,7 +425,19 @@ namespace UnityEngine
         }
 
         public static void Press(Vector2 screen) { Input.Press(screen); Step(); }
-        public static void Release(Vector2 screen) { Input.Release(screen); Step(); }
+        /// <summary>Lifts the button; if it moved while held, it is dragged there over a few frames first.</summary>
+        public static void Release(Vector2 screen)
+        {
+            Vector2 from = Input.mousePosition;
+            if (Input.GetMouseButton(0) && (screen - from).magnitude > 0.5f)
+                for (int i = 1; i <= 5; i++)
+                {
+                    Input.Move(Vector2.Lerp(from, screen, i / 5f));
+                    Step();
+                }
+            Input.Release(screen);
+            Step();
+        }
         public static void Key(KeyCode key) { Input.KeyDown(key); Step(); }
 
         /// <summary>Presses the OnGUI button whose label starts with the given text; false if none has it.</summary>

@@ -223,6 +223,7 @@ namespace UnityEngine
     {
         [SerializeField] private Keyframe[] _keys;
 
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { _keys = (Keyframe[])keys.Clone(); }
 
         public Keyframe[] keys { get { return (Keyframe[])_keys.Clone(); } }

@@ -30,6 +30,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key); }
 
         internal static void Press(Vector2 at) { mousePosition = at; _held = _down = true; }
+        internal static void Move(Vector2 at) { mousePosition = at; }
         internal static void Release(Vector2 at) { mousePosition = at; _held = false; _up = true; }
         internal static void KeyDown(KeyCode key) { _keys.Add(key); }
         internal static void EndFrame() { _down = _up = false; _keys.Clear(); }
