@@ -29,6 +29,8 @@ namespace Host
                 foreach (string slope in SlopeNames) Engine.AddResource("Hill" + slope + "-World" + w, Prefabs.HillTops(slope, w));
             }
 
+            foreach (string longSound in new[] { "GameOver", "NewHighscore", "fanfare", "choir" }) Engine.AddResource(longSound, Clip(longSound, 3f));
+
             for (int i = 0; i < Prefabs.HammerCount; i++)
                 Product(Prefabs.HammerId(i), "$" + (1.99m + i % 3).ToString("0.00"), false);
             foreach (string kind in new[] { "bombs", "slowmo" })

@@ -1,7 +1,9 @@
 // Stand-in for the Heyzap ad service (Heyzap): Fetch makes an ad available and reports "available"; Show
-// reports the states a real show goes through to the display listener; interstitials and videos fetch by
-// themselves from Start on; banners and the mediation test suite print.
+// reports the states a real show goes through to the display listener, the ad playing for two seconds of game
+// time; interstitials and videos fetch by themselves from Start on; banners and the mediation test suite print.
 using System;
+using System.Collections;
+using UnityEngine;
 
 namespace Heyzap
 {
@@ -74,10 +76,33 @@ namespace Heyzap
             _available = false;
             Report("show", tag);
             Report("audio_starting", tag);
+            AdPlayer.Play(Finish(tag));
+        }
+
+        IEnumerator Finish(string tag)
+        {
+            yield return new WaitForSeconds(AdPlayer.Length);
             if (_incentivised) Report("incentivized_result_complete", tag);
             Report("audio_finished", tag);
             Report("hide", tag);
             if (!_incentivised) Fetch();
+        }
+    }
+
+    /// <summary>Plays the ads on an object of its own that outlives scene loads.</summary>
+    internal sealed class AdPlayer : MonoBehaviour
+    {
+        internal const float Length = 2f;
+        static AdPlayer _player;
+
+        internal static void Play(IEnumerator ad)
+        {
+            if (_player == null)
+            {
+                _player = new GameObject("HeyzapAdPlayer").AddComponent<AdPlayer>();
+                DontDestroyOnLoad(_player);
+            }
+            _player.StartCoroutine(ad);
         }
     }
 
