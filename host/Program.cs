@@ -155,8 +155,25 @@ namespace Host
                 Console.WriteLine("No object " + path);
                 return;
             }
-            Console.WriteLine(Describe(go) + "  components: " + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)));
+            Console.WriteLine(Describe(go) + "  components: " + string.Join(", ", go.GetComponents<Component>().Select(Summary)));
             for (int i = 0; i < go.transform.childCount; i++) Console.WriteLine("  " + Describe(go.transform.GetChild(i).gameObject));
+        }
+
+        static string Summary(Component c)
+        {
+            switch (c)
+            {
+                case Animator a: return "Animator" + (a.lastTrigger == null ? "" : "(" + a.lastTrigger + ")");
+                case Image i: return "Image(" + (i.enabled && i.sprite != null ? i.sprite.name : "off") + ")";
+                case SpriteRenderer r: return "SpriteRenderer(" + (r.enabled && r.sprite != null ? r.sprite.name : "off") + ")";
+                case Text t: return "Text(" + t.text + ")";
+                case AudioSource a: return "AudioSource(" + (a.isPlaying ? a.clip.name : "silent") + ")";
+                case Camera cam: return "Camera(" + (cam.enabled ? "on" : "off") + (cam.orthographic ? ", size " + cam.orthographicSize : ", fov " + cam.fieldOfView) + ")";
+                case LineRenderer l: return "LineRenderer(" + l.positions.Count + " points)";
+                case Slider sl: return "Slider(" + sl.value + ")";
+                case Behaviour b when !b.enabled: return c.GetType().Name + "(disabled)";
+                default: return c.GetType().Name;
+            }
         }
 
         static string Describe(GameObject go)

@@ -69,7 +69,7 @@ namespace Host
 
         static void Game()
         {
-            GameObject camera = Obj("Main Camera");
+            GameObject camera = Obj("MainCamera");
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0f, 0f, -10f);
             Camera mainCamera = camera.Add<Camera>();
@@ -114,8 +114,9 @@ namespace Host
             {
                 MainMenu(ui), InGame(ui), endScreen, EndScreen<HighscoreScreen>(ui, castle), Pause(ui), Options(ui), store, prize
             };
-            Set(Obj("StateMachine").Add<StateMachine>(), "_uiSets", states);
+            // Popups builds its register in Start, before the state machine's first state may open one.
             Popups(ui, prize, endScreen.overlayVendor.freeGiftSlide.GetComponent<FreeGiftSlide>());
+            Set(Obj("StateMachine").Add<StateMachine>(), "_uiSets", states);
 
             CrossPromoUi promo = Ui("CrossPromo", ui, false).Add<CrossPromoUi>();
             Set(promo, "_animator", Anim(promo.gameObject));

@@ -1,21 +1,343 @@
+// One test a job of JOBS.md, each through the host's scenes as the game runs from its start.
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GooglePlayGames;
 using Xunit;
 
 public class JobTests
 {
+    const string ToMenu = "wait 4\n";
+    const string LoseAGame = "click MainMenu Play\nwait 45\n";
+    const string Tutorial = "click MainMenu Play\nwait 4.2\npress\nwait 1.15\nrelease\n";
+
+    static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
+
+    /// <summary>Swings the hammer over and over until the condition shows in the output or time runs out.</summary>
+    static IEnumerable<string> SwingUntil(System.Func<string> seen, System.Func<string, bool> done, int swings = 200)
+    {
+        for (int i = 0; i < swings && !done(seen()); i++)
+        {
+            yield return "press";
+            yield return "wait 0.6";
+            yield return "release";
+            yield return "wait 0.5";
+        }
+    }
+
     [Fact]
-    public void StartCreatesThePlayerThenFindsItAgain()
+    public void J01_StartCreatesThePlayerThenFindsItAgain()
     {
         string data = Harness.NewDataFolder();
-        string first = Harness.Play(data, "wait 4\nshow\n");
+        string first = Harness.Play(data, ToMenu + "show\n");
         Assert.Contains("ServerAssistant - CreateUser()", first);
         Assert.Contains("Scene: Game  State: Home", first);
         Assert.Contains("Bombs: 10  Slow-mo: 10", first);
         Assert.True(File.Exists(Path.Combine(data, "localUserData")));
 
-        string second = Harness.Play(data, "wait 4\nshow\n");
+        string second = Harness.Play(data, ToMenu + "show\n");
         Assert.Contains("ServerAssistant - Load()", second);
         Assert.DoesNotContain("CreateUser", second);
         Assert.Contains("State: Home", second);
+    }
+
+    [Fact]
+    public void J02_ANewInstallMergesTheCloudSave()
+    {
+        var cloud = new Dictionary<string, byte[]>();
+        System.Action<System.Func<string, System.Type>> sameCloud = types => types("GooglePlayGames.PlayGamesPlatform").GetField("SavedGames").SetValue(null, cloud);
+        string played = Harness.Returning(user =>
+        {
+            user.currency = 700;
+            user.highScore = 12;
+            user.hammersOwned.Add(5);
+        });
+        Assert.Contains("saved game serverUserData committed", Harness.Play(played, ToMenu, null, sameCloud));
+
+        string fresh = Harness.NewDataFolder();
+        string output = Harness.Play(fresh, ToMenu + "show\n", null, sameCloud);
+        Assert.Contains("ServerAssistant - Merge()", output);
+        Assert.Contains("Coins: 700", output);
+        Assert.Contains("Highscore: 12", output);
+        Assert.Contains((ObscuredInt)5, Harness.SavedUser(fresh).hammersOwned);
+    }
+
+    [Fact]
+    public void J03_MainMenuOpensItsScreensAndQuits()
+    {
+        string output = Harness.Play(Harness.Returning(), ToMenu +
+            "click MainMenu ViewAchievemnts\nclick MainMenu ViewLeaderboards\n" +
+            "click MainMenu Options\nwait 1\nshow\nclick Options Back\nwait 1\n" +
+            "click MainMenu HammerStore\nwait 3\nshow\nclick HammerStore Exit\nwait 3\n" +
+            "key A\nwait 1\nshow\nkey Escape\nwait 1\nkey B\nwait 1\nshow\nclick QuitPopup Quit\nshow\n");
+        Assert.Contains("Google Play Games: achievements screen", output);
+        Assert.Contains("Google Play Games: leaderboard screen", output);
+        Assert.Contains("State: Options", output);
+        Assert.Contains("State: Store", output);
+        Assert.Equal(3, Count(output, "Entering state: Home"));
+        Assert.Equal(2, Count(output, "Popups: QuitPopup"));
+        Assert.EndsWith("Application.Quit", output.Trim());
+    }
+
+    [Fact]
+    public void J04_TheMapScrollsThenCentresForPlay()
+    {
+        string shows = "show World1/Hill0\nshow World2/Hill0\nshow World3/Hill0\n";
+        string output = Harness.Play(Harness.Returning(), ToMenu + shows + "wait 1\n" + shows +
+            "click MainMenu Play\nwait 3\n" + shows + "wait 1\n" + shows + "show Hammer\nshow Castle\n");
+        string world = Regex.Match(output, @"Loading (World\d)").Groups[1].Value;
+        Assert.Matches(@"Loading HillSlope\d-" + world, output);
+        var hill = Regex.Matches(output, @"^Hill0  position \(([-\d.]+),", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
+        Assert.Equal(4, hill.Count);
+        Assert.NotEqual(hill[0], hill[1]);
+        Assert.Equal(hill[2], hill[3]);
+        Assert.Matches(@"Top\d  position", output);
+        Assert.Contains("Hammer  position (-6.50, -0.90, 0.00)", output);
+        Assert.Contains("Castle  position (-9.50, -3.00, 0.00)", output);
+    }
+
+    [Fact]
+    public void J05_HitBallsScoreAndLostLivesEndTheGame()
+    {
+        string output = Harness.Play(Harness.NewDataFolder(), ToMenu + Tutorial + "wait 3\nshow\nwait 45\nshow\n");
+        Assert.Contains("Score: 1  Lives: 3", output);
+        Assert.Contains("state: 2", output);
+        Assert.Contains("state: 0", output);
+        Assert.Contains("Entering state: Highscore", output);
+        Assert.Contains("Lives: 0", output);
+    }
+
+    static int Ends(string output) { return Count(output, "Entering state: GameOver") + Count(output, "Entering state: Highscore"); }
+
+    [Fact]
+    public void J06_TheCoinCartIsSmashedForCoins()
+    {
+        string output = Harness.Play(Harness.Returning(), seen => CartGames(seen));
+        Assert.Contains("Coins: 10", output);
+    }
+
+    /// <summary>Plays games, swinging all the time, until a cart is smashed for coins.</summary>
+    static IEnumerable<string> CartGames(System.Func<string> seen)
+    {
+        yield return "wait 4";
+        yield return "click MainMenu Play";
+        for (int game = 0; game < 6 && !seen().Contains("CoinsPerPulse"); game++)
+        {
+            int ends = Ends(seen());
+            foreach (string swing in SwingUntil(seen, s => s.Contains("CoinsPerPulse") || Ends(s) > ends)) yield return swing;
+            if (!seen().Contains("CoinsPerPulse"))
+            {
+                yield return seen().LastIndexOf("state: Highscore") > seen().LastIndexOf("state: GameOver") ? "click HighscoreScreen Reset" : "click EndScreen Reset";
+                yield return "wait 4";
+            }
+        }
+        yield return "wait 2";
+        yield return "show";
+    }
+
+    [Fact]
+    public void J07_TheFirstPlayTeachesWithTimeHeldUntilThePlayerActs()
+    {
+        string output = Harness.Play(Harness.NewDataFolder(), ToMenu +
+            "click MainMenu Play\nwait 6\nshow MediumBall\nwait 2\nshow MediumBall\nshow TutorialHand\n" +
+            "press\nwait 1.2\nshow TutorialHand\nrelease\nwait 3\nshow\n");
+        var ball = Regex.Matches(output, @"MediumBall\(Clone\)  position (\S+ \S+)").Select(m => m.Groups[1].Value).ToList();
+        Assert.Equal(ball[0], ball[1]);
+        Assert.Contains("TutorialHand(Clone)  position", output);
+        Assert.Contains("Animator(Release)", output);
+        Assert.Contains("Progression:Tutorial:Completed Tutorial", output);
+        Assert.Contains("Score: 1", output);
+    }
+
+    [Fact]
+    public void J08_PauseResumesGoesHomeAndToSettings()
+    {
+        string output = Harness.Play(Harness.Returning(), ToMenu + "click MainMenu Play\nwait 3\n" +
+            "click InGameUI Pause\nwait 1\nshow\nclick Pause Play\nwait 2\nshow\n" +
+            "pause\nwait 1\nshow\nclick Pause Settings\nwait 1\nshow\nclick Options Back\nwait 1\nshow\n" +
+            "click Pause Home\nwait 3\nshow\n");
+        Assert.Equal(3, Count(output, "Entering state: Pause"));
+        Assert.Contains("Text Pause/Top: TOP 0", output);
+        Assert.Contains("Entering state: Options", output);
+        Assert.Equal(2, Count(output, "Entering state: InGame"));
+        Assert.EndsWith("Entering state: Home", output.Substring(0, output.LastIndexOf("> show")).Trim());
+    }
+
+    [Fact]
+    public void J09_GameOverShowsScoresSlidesAndItsButtons()
+    {
+        string output = Harness.Play(Harness.Returning(user => { user.highScore = 5; user.gamesPlayed = 1; }), ToMenu + LoseAGame + "show\n" +
+            "click EndScreen ViewLeaderboards\nclick EndScreen ViewAchievements\n" +
+            "click EndScreen Settings\nwait 1\nclick Options Back\nwait 1\n" +
+            "click EndScreen Store\nwait 4\nclick HammerStore Exit\nwait 3\nshow\nclick EndScreen Reset\nwait 4\nshow\n");
+        Assert.Contains("Entering state: GameOver", output);
+        Assert.Contains("Text EndScreen/Best: TOP 5", output);
+        Assert.Contains("ovelray: QuestSlide", output);
+        Assert.Contains("Opened Leaderboards:From Level End", output);
+        Assert.Contains("Opened Achievements:From Level End", output);
+        Assert.Contains("Entering state: Options", output);
+        Assert.Contains("Entering state: Store", output);
+        Assert.Equal(3, Count(output, "Entering state: GameOver"));
+        Assert.Contains("Started Game:From Level End", output);
+        Assert.EndsWith("State: InGame", Regex.Match(output, @"Scene: Game  State: \w+", RegexOptions.RightToLeft).Value);
+    }
+}
+
+public class JobTests2
+{
+    const string ToMenu = "wait 4\n";
+    const string LoseAGame = "click MainMenu Play\nwait 45\n";
+
+    static System.DateTime Minutes(double minutes) { return System.DateTime.UtcNow.AddMinutes(minutes); }
+
+    [Fact]
+    public void J10_APrizeCrateIsBrokenForAHammerThatIsEquipped()
+    {
+        string data = Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; });
+        string output = Harness.Play(data, ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nshow\n" +
+            "click Crate OnMouseDown\nwait 1\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\nshow\n" +
+            "press\nrelease\nwait 2\nshow Hammer\n");
+        Assert.Contains("Coins: 100", output);
+        Assert.Contains("Text PrizeScreen/Tap: CHOOSE A PRIZE", output);
+        Assert.Contains("Text PrizeScreen/Tap: TAP TO EQUIP", output);
+        string won = Regex.Match(output, @"Gift Reward:Hammer:Hammer hammer\.(\w+)").Groups[1].Value;
+        Assert.Contains("  " + char.ToUpper(won[0]) + won.Substring(1) + "Hammer(Clone)", output);
+        Assert.Equal(2, Harness.SavedUser(data).hammersOwned.Count);
+    }
+
+    [Fact]
+    public void J11_TheGiftWaitingOnReturnIsCollectedAndARemindersOfferFollows()
+    {
+        string data = Harness.Returning(user => { user.freeGiftIndex = 1; user.savedTimes["NextGift"] = Minutes(-10); });
+        string output = Harness.Play(data, ToMenu + "show\nclick FreeGiftPopup Collect\nwait 1\nclick Present OnMouseDown\nwait 3\n" +
+            "press\nrelease\nwait 1\nshow\nclick RemindersPopup Yes\nwait 2\nshow\n" + LoseAGame + "show\n");
+        Assert.Contains("Popups: FreeGiftPopup", output);
+        Assert.Contains("Coins: 500", output);
+        Assert.Contains("Popups: RemindersPopup", output);
+        Assert.Contains("Notification scheduled in 35", output);
+        Assert.Contains("Entering state: Home", output.Substring(output.IndexOf("Reminders:PopupShown")));
+        Assert.Matches(@"Text NotAvailable/NextGiftIn: [56]M", output);
+    }
+
+    [Fact]
+    public void J12_TheQuestShownOnTheSlideIsShownInTheNextGame()
+    {
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), ToMenu + LoseAGame + "show\nclick EndScreen Reset\nwait 4\nshow\n");
+        string quest = Regex.Match(output, @"Text (?:SingleLine/Quest|MultiLine/QuestLine1): (.+)").Groups[1].Value.Trim();
+        Assert.StartsWith("0/", quest);
+        Assert.Contains("Text Objective/Objective: " + quest, output.Replace("Text Quest/Objective", "Text Objective/Objective"));
+    }
+
+    [Fact]
+    public void J13_AnAdWatchedToTheEndEarnsCoins()
+    {
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 3), ToMenu + LoseAGame +
+            "click EarnCoinsSlide EarnCoins\nwait 3\nclick Present OnMouseDown\nwait 3\nshow\n");
+        Assert.Contains("Heyzap: incentivized incentivized_result_complete", output);
+        Assert.Contains("Gift Reward:Coins: 100", output);
+        Assert.Contains("Coins: 100", output);
+    }
+
+    [Fact]
+    public void J14_APreviewedHammerIsPlayedWith()
+    {
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 4), ToMenu + LoseAGame +
+            "click HammerPreviewSlide Preview 0\nwait 4\nshow Hammer\n");
+        Assert.Contains("Selected : hammer.gavel", output);
+        Assert.Contains("Entering state: InGame", output.Substring(output.IndexOf("Selected")));
+        Assert.Contains("  GavelHammer(Clone)", output);
+    }
+
+    [Fact]
+    public void J15_TheOfferedHammerCannotBeBoughtUnpaid()
+    {
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 4), ToMenu + LoseAGame +
+            "click HammerPreviewSlide Preview 0\nwait 4\nwait 45\nshow\nclick OfferSlide Buy\nwait 1\nshow\n");
+        Assert.Contains("Text OfferSlide/Bonus: 1500", output);
+        Assert.Contains("Text OfferSlide/Price: $1.99", output);
+        Assert.Contains("Billing: purchase of hammer.gavel failed (unpaid)", output);
+        Assert.Contains("Purchasing:Loan:Purchase Fail", output);
+        Assert.Contains("Purchasing:Fails:Purchase Fail - Biller Initialised", output);
+    }
+
+    [Fact]
+    public void J16_ARatingOfferFollowsAWonHammerAndTheRemoveAdsSlideReports()
+    {
+        string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; user.hammersOwned.AddRange(new ObscuredInt[] { 1, 2, 3 }); }),
+            ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nclick Crate OnMouseDown\nwait 1\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\n" +
+            "press\nrelease\nwait 2\nclick RateUsSlide Rate\nclick RemoveAdsSlide GoToStore\n");
+        Assert.Contains("ovelray: RateUsSlide", output);
+        Assert.Contains("Slides:RateApp:Shown", output);
+        Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=YOUR_APP_ID", output);
+        Assert.Contains("Slides:RemoveAds:Clicked", output);
+    }
+
+    [Fact]
+    public void J17_TheStoreSwipesPreviewsRefusesUnpaidAndPlaysTheChosenHammer()
+    {
+        string output = Harness.Play(Harness.Returning(user => user.hammersOwned.Add(1)), ToMenu + "click MainMenu HammerStore\nwait 4\nshow\n" +
+            "press 1400 500\nrelease 1150 500\nwait 2\nshow\npress\nwait 1.5\nrelease\nwait 0.2\nshow LightBall\n" +
+            "press 1400 500\nrelease 1150 500\nwait 2\nshow\nclick HammerSelect Buy\nwait 0.5\nshow\n" +
+            "press 1150 500\nrelease 1400 500\nwait 2\nclick HammerStore Play\nwait 3\nshow Hammer\n");
+        Assert.Contains("Text HammerStore/Place: 1/12", output);
+        Assert.Contains("Text HammerStore/Place: 2/12", output);
+        Assert.Contains("LightBall(Clone)  position", output);
+        Assert.Contains("Text HammerStore/Place: 3/12", output);
+        Assert.Contains("Text BuyButton/Price: $3.99", output);
+        Assert.Contains("Popups: PurchaseFailed", output);
+        Assert.Contains("Entering state: InGame", output);
+        Assert.Contains("  MalletHammer(Clone)", output);
+    }
+
+    [Fact]
+    public void J18_OptionsSetVolumesRemindersAndRestore()
+    {
+        string data = Harness.Returning(user => user.savedTimes["NextGift"] = Minutes(30));
+        string output = Harness.Play(data, ToMenu + "click MainMenu Options\nwait 1\nclick Options MusicVolume 0.25\nclick Options SoundFxVolume 0\n" +
+            "click Options Flourishes 0.5\nclick Options ToggleReminders\nshow\nclick Options ToggleReminders\nclick Options ToggleReminders\n" +
+            "click Options RestorePurchases\nclick Options Back\nwait 1\nshow BackgroundAudio\n");
+        Assert.Contains("Notification scheduled in 17", output);
+        Assert.Contains("Notifications cancelled: 1", output);
+        Assert.Contains("Text Reminders/RemindersState: ON", output);
+        Assert.Contains("Billing: restored 0 purchases", output);
+        Assert.Contains("Buttons:Music Setting: = 0.25", output);
+        Assert.Contains("Buttons:SFX Setting: = 0", output);
+        Assert.Contains("Buttons:Flourishes Setting: = 0.5", output);
+        Assert.Contains("Entering state: Home", output.Substring(output.IndexOf("Restored Purchases")));
+
+        string again = Harness.Play(data, ToMenu + "click MainMenu Options\nwait 1\nshow Options/Music\nshow Options/Effects\nshow\n");
+        Assert.Contains("Slider(0.25)", again);
+        Assert.Contains("Slider(0)", again);
+        Assert.Contains("Text Reminders/RemindersState: ON", again);
+    }
+
+    [Fact]
+    public void J19_PowerUpShopsListPricesAndRefuseUnpaid()
+    {
+        string output = Harness.Play(Harness.Returning(), ToMenu + "click BombPopup Enter\nshow\nclick BombPopup Buy 1\nclick BombPopup Exit\n" +
+            "click SlowMoPopup Enter\nshow\nclick SlowMoPopup Buy 2\nclick SlowMoPopup Exit\nwait 1\nshow\n");
+        Assert.Contains("Text BombPopup/Price1: $1.99", output);
+        Assert.Contains("Text SlowMoPopup/Price2: $3.99", output);
+        Assert.Contains("Billing: purchase of powerup.bombs.15 failed (unpaid)", output);
+        Assert.Contains("Purchasing:Slowmo:Purchase Fail", output);
+        Assert.Contains("Bombs: 10  Slow-mo: 10", output);
+        Assert.EndsWith("Popups: none", Regex.Match(output, "Popups: .*", RegexOptions.RightToLeft).Value.Trim());
+    }
+
+    [Fact]
+    public void J20_PurchaseResultPopupsCloseByThemselves()
+    {
+        const string buyNext = "click MainMenu HammerStore\nwait 4\npress 1400 500\nrelease 1150 500\nwait 2\nclick HammerSelect Buy\nwait 0.5\nshow\nwait 1.5\nshow\n";
+        string unpaid = Harness.Play(Harness.Returning(), ToMenu + buyNext);
+        Assert.Contains("Popups: PurchaseFailed", unpaid);
+        Assert.EndsWith("Popups: none", Regex.Match(unpaid, "Popups: .*", RegexOptions.RightToLeft).Value.Trim());
+
+        string paid = Harness.Play(Harness.Returning(), ToMenu + buyNext, null, Harness.Paid);
+        Assert.Contains("Billing: purchased hammer.mallet", paid);
+        Assert.Contains("Popups: PurchaseSuccess", paid);
+        Assert.EndsWith("Popups: none", Regex.Match(paid, "Popups: .*", RegexOptions.RightToLeft).Value.Trim());
     }
 }

@@ -112,8 +112,6 @@ public class Cart : MonoBehaviour
         {
             ScoreKeeper.Lives--;
             QuestAssistant.ReportCartCastleHit();
-            if (ScoreKeeper.Lives == 0)
-                EndGame();
             gameObject.SetActive(false);
         }
     }

@@ -140,7 +140,7 @@ namespace UnityEngine
             Object found = Engine.Resource(path);
             if (found == null && (typeof(T) == typeof(AudioClip) || typeof(T) == typeof(Sprite)))
             {
-                found = typeof(T) == typeof(AudioClip) ? (Object)new AudioClip(path, 0.5f) : new Sprite(path, new Vector2(1f, 1f));
+                found = typeof(T) == typeof(AudioClip) ? (Object)new AudioClip(path, 0.3f) : new Sprite(path, new Vector2(1f, 1f));
                 Engine.AddResource(path, found);
             }
             return found as T;
