@@ -168,9 +168,9 @@ namespace Host
                 case SpriteRenderer r: return "SpriteRenderer(" + (r.enabled && r.sprite != null ? r.sprite.name : "off") + ")";
                 case Text t: return "Text(" + t.text + ")";
                 case AudioSource a: return "AudioSource(" + (a.isPlaying ? a.clip.name : "silent") + ")";
-                case Camera cam: return "Camera(" + (cam.enabled ? "on" : "off") + (cam.orthographic ? ", size " + cam.orthographicSize : ", fov " + cam.fieldOfView) + ")";
+                case Camera cam: return "Camera(" + (cam.enabled ? "on" : "off") + (cam.orthographic ? ", size " + cam.orthographicSize.ToString("0.##") : ", fov " + cam.fieldOfView.ToString("0.##")) + ")";
                 case LineRenderer l: return "LineRenderer(" + l.positions.Count + " points)";
-                case Slider sl: return "Slider(" + sl.value + ")";
+                case Slider sl: return "Slider(" + sl.value.ToString("0.##") + ")";
                 case Behaviour b when !b.enabled: return c.GetType().Name + "(disabled)";
                 default: return c.GetType().Name;
             }
@@ -178,7 +178,7 @@ namespace Host
 
         static string Describe(GameObject go)
         {
-            return string.Format("{0}  position {1}  rotation {2:F1}  active {3}", go.name, go.transform.position, go.transform.eulerAngles.z, go.activeInHierarchy);
+            return string.Format("{0}  position {1}  rotation {2}  active {3}", go.name, go.transform.position, go.transform.eulerAngles, go.activeInHierarchy);
         }
     }
 }

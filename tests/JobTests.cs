@@ -341,3 +341,139 @@ public class JobTests2
         Assert.EndsWith("Popups: none", Regex.Match(paid, "Popups: .*", RegexOptions.RightToLeft).Value.Trim());
     }
 }
+
+public class JobTests3
+{
+    const string ToMenu = "wait 4\n";
+    const string LoseAGame = "click MainMenu Play\nwait 45\n";
+
+    static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
+
+    [Fact]
+    public void J21_AnAchievementIsReportedOnceAndListed()
+    {
+        string output = Harness.Play(Harness.NewDataFolder(), seen => new[] { "wait 4", "click MainMenu Play", "wait 4.2", "press", "wait 1.15", "release", "wait 3" }
+            .Concat(Enumerable.Range(0, 200).TakeWhile(i => !seen().Contains("Entering state: Highscore"))
+                .SelectMany(i => new[] { "press", "wait 0.6", "release", "wait 0.5" }))
+            .Concat(new[] { "click HighscoreScreen ViewAchievements" }));
+        Assert.Matches(@"Score: [2-9]|Score: \d\d", Regex.Match(output, @"Gameplay:Score:AllScores = \d+").Value.Replace("Gameplay:Score:AllScores = ", "Score: "));
+        Assert.Equal(1, Count(output, "Reported progress on achievement ACHIEVEMENT_ID_FIRST_CLEAR"));
+        Assert.Matches(@"achievements screen: .*ACHIEVEMENT_ID_FIRST_CLEAR 100%", output);
+    }
+
+    [Fact]
+    public void J22_AnalyticsEventsPrintAndCountersLastAcrossRuns()
+    {
+        string data = Harness.Returning();
+        Assert.Contains("GameAnalytics: design General:Game 1 Played", Harness.Play(data, ToMenu + LoseAGame));
+        Assert.Contains("GameAnalytics: design General:Game 2 Played", Harness.Play(data, ToMenu + LoseAGame));
+        Assert.True(File.Exists(Path.Combine(data, "AnalyticCache-Int")));
+    }
+
+    /// <summary>Four games, then the frames just after the interstitial starts and after it ends.</summary>
+    static IEnumerable<string> FourGames(System.Func<string> seen)
+    {
+        yield return "wait 4";
+        yield return "click MainMenu Play";
+        yield return "wait 45";
+        for (int game = 1; game < 4; game++)
+        {
+            yield return "click EndScreen Reset";
+            yield return "wait 45";
+        }
+        for (int i = 0; i < 30 && !seen().Contains("Heyzap: interstitial show"); i++) yield return "wait 0.1";
+        yield return "show";
+        yield return "wait 2.5";
+        yield return "show";
+    }
+
+    [Fact]
+    public void J23_AnInterstitialFollowsEveryFourthGameUntilAdsAreRemoved()
+    {
+        string output = Harness.Play(Harness.Returning(), FourGames);
+        Assert.Equal(4, Count(output, "Entering state: GameOver"));
+        string during = output.Substring(output.IndexOf("Heyzap: interstitial show"));
+        Assert.DoesNotContain("Sounds: music", during.Substring(0, during.IndexOf("Heyzap: interstitial hide")));
+        Assert.Contains("Sounds: music", during.Substring(during.IndexOf("Heyzap: interstitial hide")));
+
+        string noAds = Harness.Play(Harness.Returning(user => user.showAds = false), FourGames);
+        Assert.Equal(4, Count(noAds, "Entering state: GameOver"));
+        Assert.DoesNotContain("Heyzap: interstitial show", noAds);
+    }
+
+    [Fact]
+    public void J24_CrossPromotionShowsOpensItsLinkAndCloses()
+    {
+        string data = Harness.Returning();
+        Assert.DoesNotContain("CrossPromo:ShownPromo", Harness.Play(data, ToMenu));
+        string second = Harness.Play(data, ToMenu + "show CrossPromo\nclick CrossPromo TapPromo\nwait 1.5\nshow CrossPromo\n");
+        Assert.Contains("CrossPromo:ShownPromo", second);
+        Assert.Contains("CrossPromo  position (0.00, 0.00, 0.00)  rotation (0.00, 0.00, 0.00)  active True", second);
+        Assert.Matches(@"Application.OpenURL: https://play.google.com/store/apps/details\?id=com.lanvavia.\w+", second);
+        Assert.Contains("CrossPromo  position (0.00, 0.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", second);
+        string later = "";
+        for (int start = 0; start < 4 && !later.Contains("ShownPromo"); start++) later = Harness.Play(data, ToMenu + "click CrossPromo TapClose\n");
+        Assert.Contains("CrossPromo:ClosedPromo - ", later);
+    }
+
+    [Fact]
+    public void J25_TheHouseAdShowsOnThreeOfFourStartsClosesAndLinks()
+    {
+        string data = Harness.Returning();
+        var shown = Enumerable.Range(0, 6).Select(start => Harness.Play(data, ToMenu + "show FullScreenAd/Ad\n").Contains("Image(HouseAd")).ToList();
+        Assert.Equal(new[] { false, false, true, true, true, false }, shown);
+        string output = Harness.Play(data, ToMenu + "click FullScreenAd GoTo\nclick FullScreenAd Close\nshow FullScreenAd/Ad\n");
+        Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.lanvavia.", output);
+        Assert.Contains("Image(off)", output);
+    }
+
+    [Fact]
+    public void J27_TheTestScreensDriveTheAdsAndTheMusic()
+    {
+        string output = Harness.Play(Harness.NewDataFolder(), "wait 1\ngui Mediation\ngui Interstitial\nwait 3\ngui Banner\ngui VideoInterstitial\nwait 3\n" +
+            "gui VideoIncentivised\nwait 3\ngui Track2\nshow BgAudioTest\ngui Nothing\n", "Demo");
+        Assert.Contains("Heyzap: mediation test suite shown", output);
+        Assert.Contains("Heyzap: interstitial hide", output);
+        Assert.Contains("Heyzap: banner shown at the bottom", output);
+        Assert.Contains("Heyzap: video hide", output);
+        Assert.Contains("Heyzap: incentivized incentivized_result_complete", output);
+        Assert.Contains("AudioSource(track2)", output);
+        Assert.Contains("No OnGUI button starts with that label", output);
+    }
+
+    [Fact]
+    public void J28_ShakesZoomsAndTheCrateCamera()
+    {
+        string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; }), ToMenu +
+            "show Birds\n" + LoseAGame + "show Birds\nshow Palm\nclick PrizeWonSlide Collect\nwait 1\nshow Cam3D\n" +
+            "click Crate OnMouseDown\nwait 1\nshow Cam3D\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\npress\nrelease\nwait 2\n" +
+            "show Cam3D\nclick EndScreen Store\nwait 4\nshow MainCamera\n");
+        Assert.Contains("  FlyingBirds  position (7.00, 5.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", output);
+        Assert.Contains("  FlyingBirds  position (7.00, 5.00, 0.00)  rotation (0.00, 0.00, 0.00)  active True", output);
+        Assert.Matches(@"  Coconut  position \([\d.]+, -[\d.]+, 0.00\)  rotation \(0.00, 0.00, 0.00\)  active True", output);
+        var cam3D = Regex.Matches(output, @"Camera\((on|off), fov ([\d.]+)\)").Select(m => m.Value).ToList();
+        Assert.Equal(new[] { "Camera(on, fov 60)", "Camera(on, fov 45)", "Camera(off, fov 60)" }, cam3D);
+        Assert.Contains("MainCamera  position (0.00, -0.95, -10.00)", output);
+        Assert.Contains("Camera(on, size 5.4)", output);
+    }
+
+    [Fact]
+    public void J29_TheScenePiecesRun()
+    {
+        string demo = Harness.Play(Harness.NewDataFolder(), "wait 0.5\nshow Rotator\nshow SplineDebug\nwait 0.5\nshow Rotator\nshow SplineDebug\nshow PathLine\nwait 3.5\nshow Flyer\n", "Demo");
+        var rotations = Regex.Matches(demo, @"Rotator  position \S+ \S+ \S+  rotation (\S+ \S+ \S+)").Select(m => m.Groups[1].Value).ToList();
+        Assert.NotEqual(rotations[0], rotations[1]);
+        var follower = Regex.Matches(demo, @"SplineDebug  position (\S+ \S+ \S+)").Select(m => m.Groups[1].Value).ToList();
+        Assert.NotEqual(follower[0], follower[1]);
+        Assert.Contains("LineRenderer(80 points)", demo);
+        Assert.Contains("Flyer reached the end of the path", demo);
+        Assert.Contains("No object Flyer", demo);
+
+        string data = Harness.NewDataFolder();
+        string loaded = Harness.Play(data, "wait 5\nshow\nshow KeptOnLoad\nshow Glow\nshow Castle/Keep\n", "LoadGame");
+        Assert.Contains("ServerAssistant - CreateUser()", loaded);
+        Assert.Contains("Scene: Game  State: Home", loaded);
+        Assert.Contains("KeptOnLoad  position", loaded);
+        Assert.Contains("DeactivateOnPerformance(disabled)", loaded);
+    }
+}
