@@ -5,12 +5,12 @@ public static class Formating{
 
     public static string FormatDateTime(TimeSpan time){
 
-        int hours = Mathf.RoundToInt((float)time.TotalHours);
+        int hours = (int)time.TotalHours;
         if(hours > 0)
         {
             return string.Format("{0}H {1}M",hours,time.Minutes);
         }
-        int mins = Mathf.RoundToInt((float)time.TotalMinutes);
+        int mins = (int)time.TotalMinutes;
         if(mins > 0)
         {
             return string.Format("{0}M",mins);

@@ -102,11 +102,11 @@ public class HammerList : MonoBehaviour {
 
 		while(selected.Count < 3)
 		{
-			int index = Random.Range(0, unOwned.Count);
+			int index = unOwned[Random.Range(0, unOwned.Count)];
 			if(!indeces.Contains(index))
 			{
 				indeces.Add(index);
-				selected.Add(unOwned[index]);
+				selected.Add(index);
 			}
 		}
 

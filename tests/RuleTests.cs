@@ -1,0 +1,397 @@
+// The rules the jobs rest on, tested on the game's own classes in this process (they share its statics, so
+// each test sets what it reads).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GooglePlayGames;
+using LANTAVAN.Serializer;
+using LANTAVAN.Server;
+using LANTAVAN.Server.Local;
+using UnityEngine;
+using Xunit;
+
+public class RuleTests
+{
+    static readonly string Data = Harness.NewDataFolder();
+
+    static User Player(Action<User> change = null)
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
+        if (Social.Active == null)
+        {
+            PlayGamesPlatform.InitializeInstance(new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder().EnableSavedGames().Build());
+            PlayGamesPlatform.Activate();
+        }
+        var user = new User
+        {
+            hammersOwned = new List<ObscuredInt> { 0 }, showAds = true,
+            savedTimes = new Dictionary<string, DateTime>(), questIndices = new Dictionary<string, int>()
+        };
+        change?.Invoke(user);
+        UserAssistant.LocalUser = user;
+        return user;
+    }
+
+    static string Printed(Action act)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    static void UseInFileIO(ISerialize serializer, IFile file)
+    {
+        typeof(FileIO).GetField("_serializerInterface", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, serializer);
+        typeof(FileIO).GetField("_fileInterface", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, file);
+    }
+
+    public static IEnumerable<object[]> Serializers()
+    {
+        foreach (bool secure in new[] { false, true })
+        {
+            yield return new object[] { new FastPackWrapper(), secure };
+            yield return new object[] { new FastJsonWrapper(), secure };
+            yield return new object[] { new JsonDotNetWrapper(), secure };
+        }
+    }
+
+    [Theory]
+    [MemberData(nameof(Serializers))]
+    public void J26_ASavedPlayerReadsBackThroughEachSerializerAndFileWrapper(ISerialize serializer, bool secure)
+    {
+        User user = Player(u =>
+        {
+            u.currency = 1234;
+            u.hammersOwned.Add(7);
+            u.savedTimes["NextGift"] = new DateTime(2026, 12, 18, 10, 0, 0, DateTimeKind.Utc);
+            u.questIndices["ScoreQuest"] = 2;
+        });
+        try
+        {
+            UseInFileIO(serializer, new SystemIoWrapper());
+            string folder = Harness.NewDataFolder();
+            FileIO.WriteToDisk(FileIO.SerializeToBytes(user, secure), "player", folder);
+            User bytes = FileIO.Deserialize<User>(FileIO.ReadFromDisk<byte[]>("player", folder), secure);
+            FileIO.WriteToDisk(FileIO.SerializeToString(user, secure), "player.txt", folder);
+            User text = FileIO.Deserialize<User>(FileIO.ReadFromDisk<string>("player.txt", folder), secure);
+            UseInFileIO(serializer, new PlayerPrefsWrapper());
+            FileIO.WriteToDisk(FileIO.SerializeToString(user, secure), "player");
+            User prefs = FileIO.Deserialize<User>(FileIO.ReadFromDisk<string>("player"), secure);
+
+            foreach (User back in new[] { bytes, text, prefs })
+            {
+                Assert.Equal(1234, (int)back.currency);
+                Assert.Equal(new[] { 0, 7 }, back.hammersOwned.Select(h => (int)h));
+                Assert.Equal(user.savedTimes["NextGift"], back.savedTimes["NextGift"].ToUniversalTime());
+                Assert.Equal(2, back.questIndices["ScoreQuest"]);
+            }
+            Assert.Equal(secure, !File.ReadAllText(Path.Combine(folder, "player.txt")).Contains("currency"));
+        }
+        finally
+        {
+            UseInFileIO(null, null);
+        }
+    }
+
+    [Fact]
+    public void J26_TheMockAndICloudSaveServersKeepWhatTheySave()
+    {
+        Player();
+        var saved = new byte[] { 1, 2, 3 };
+        var mock = new MockSaveWrapper();
+        ServerResult result = null;
+        mock.Save("mockSave", saved, r => result = r);
+        Assert.True(result.isSuccessful);
+        Assert.Equal(saved, mock.Load("mockSave").payload);
+        Assert.False(mock.Load("missing").isSuccessful);
+
+        var cloud = new IosSaveWrapper();
+        bool ready = false;
+        ServerResult<byte[]> loaded = null, missing = null;
+        cloud.Init(() => ready = true);
+        Engine.Step();
+        Engine.Step();
+        Assert.True(ready && cloud.Authenticated());
+        cloud.Save("cloudSave", saved, r => result = r);
+        cloud.Load("cloudSave", r => loaded = r);
+        Engine.Step();
+        Engine.Step();
+        cloud.Load("nothing", r => missing = r);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(saved, loaded.payload);
+        Assert.False(missing.isSuccessful);
+    }
+
+    [Fact]
+    public void ASecureSaveCannotBeReadAsPlain()
+    {
+        User user = Player(u => u.currency = 99);
+        byte[] secure = new FastPackWrapper().SerializeToBytes(user, true);
+        Assert.ThrowsAny<Exception>(() => new FastPackWrapper().Deserialize<User>((byte[])secure.Clone(), false));
+        Assert.Equal(99, (int)new FastPackWrapper().Deserialize<User>(secure, true).currency);
+    }
+
+    [Fact]
+    public void MergeKeepsTheBestOfBothPlayers()
+    {
+        User local = Player(u => { u.highScore = 10; u.currency = 5; u.bombs = 3; u.freeGiftIndex = 1; u.questIndex = 1; u.hammersOwned.Add(2); });
+        var later = new DateTime(2030, 1, 1);
+        User cloud = Player(u =>
+        {
+            u.highScore = 4; u.currency = 50; u.gamesPlayed = 9; u.showAds = false; u.freeGiftIndex = 3; u.questIndex = 4;
+            u.hammersOwned.Add(5); u.savedTimes["NextGift"] = later;
+        });
+        local.Merge(cloud);
+        Assert.Equal(new[] { 10, 50, 9, 3 }, new[] { local.highScore, local.currency, local.gamesPlayed, local.bombs }.Select(v => (int)v));
+        Assert.False(local.showAds);
+        Assert.Equal(new[] { 0, 2, 5 }, local.hammersOwned.Select(h => (int)h));
+        Assert.Equal(3, (int)local.freeGiftIndex);
+        Assert.Equal(4, (int)local.questIndex);
+        Assert.Equal(later, local.savedTimes["NextGift"]);
+
+        User behind = Player(u => u.freeGiftIndex = 0);
+        behind.Merge(Player(u => { u.freeGiftIndex = 0; u.questIndex = 6; }));
+        Assert.Equal(0, (int)behind.questIndex);
+    }
+
+    [Fact]
+    public void CoinsAreDebitedOnlyWhenThePlayerHasEnough()
+    {
+        Player(u => u.currency = 500);
+        int calls = 0;
+        UserAssistant.DebitCurrency(501, () => calls++);
+        Assert.Equal(500, (int)ScoreKeeper.Coins);
+        UserAssistant.DebitCurrency(500, () => calls++);
+        Assert.Equal(0, (int)ScoreKeeper.Coins);
+        Assert.Equal(2, calls);
+    }
+
+    static QuestAssistant.Quest QuestOfSet(int set)
+    {
+        typeof(QuestAssistant).GetField("index", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, set);
+        return QuestAssistant.CurrentQuest;
+    }
+
+    [Fact]
+    public void QuestsCountOnlyTheirOwnKindOnceAcquiredAndClamp()
+    {
+        Player();
+        QuestAssistant.Quest carts = QuestOfSet(5);
+        carts.Clear();
+        QuestAssistant.ReportCartDestroyed();
+        Assert.Equal(0, carts.Completed);
+        carts.Aquired = true;
+        QuestAssistant.ReportCartDestroyed();
+        QuestAssistant.ClearedBall(BallType.Light);
+        QuestAssistant.ReportFullCharge();
+        Assert.Equal(1, carts.Completed);
+        carts.Completed = 100;
+        Assert.Equal(3, carts.Completed);
+        Assert.True(carts.IsAchieved());
+
+        QuestAssistant.Quest light = QuestOfSet(3);
+        light.Aquired = true;
+        light.Clear();
+        QuestAssistant.ClearedBall(BallType.Medium);
+        Assert.Equal(0, light.Completed);
+        QuestAssistant.ClearedBall(BallType.Light);
+        Assert.Equal(1, light.Completed);
+        QuestAssistant.SelectNextQuest();
+        Assert.Equal(1, UserAssistant.LocalUser.questIndices["ClearSpecificQuest"]);
+        Assert.NotSame(light, QuestAssistant.CurrentQuest);
+
+        UserAssistant.LocalUser.savedTimes["QuestTime"] = DateTime.UtcNow.AddMinutes(5);
+        Assert.Null(QuestAssistant.CurrentQuest);
+    }
+
+    [Fact]
+    public void RewardsStepThroughTheirTiersAndHoldAtTheLast()
+    {
+        User user = Player();
+        Assert.Equal((TimeSpan.FromMinutes(3), 550), (Rewards.FreeGiftTimeOut, Rewards.GiftAmount));
+        user.freeGiftIndex = 40;
+        Assert.Equal((TimeSpan.FromHours(6), 300), (Rewards.FreeGiftTimeOut, Rewards.GiftAmount));
+        var quests = Enumerable.Range(0, 12).Select(i => Rewards.QuestTimeOut).ToList();
+        Assert.Equal(TimeSpan.Zero, quests[2]);
+        Assert.Equal(TimeSpan.FromMinutes(5), quests[3]);
+        Assert.Equal(TimeSpan.FromHours(2), quests[11]);
+        Assert.Equal(11, (int)user.questIndex);
+    }
+
+    [Fact]
+    public void TimeKeeperEntriesAreKeptInThePlayer()
+    {
+        Player();
+        Assert.True(TimeKeeper.PastSavedDate("Gift") && !TimeKeeper.HasEntry("Gift"));
+        Assert.Equal(new DateTime(), TimeKeeper.UnlockTime("Gift"));
+        TimeKeeper.SaveTime("Gift", DateTime.UtcNow.AddMinutes(10));
+        Assert.False(TimeKeeper.PastSavedDate("Gift"));
+        Assert.InRange(TimeKeeper.TimeRemaining("Gift").TotalMinutes, 9.9, 10);
+    }
+
+    [Fact]
+    public void TheFirstGamesEachBringInOneSlide()
+    {
+        User user = Player();
+        var slides = new List<OverlayType>();
+        for (int game = 1; game <= 6; game++)
+        {
+            Progression.GamesPlayed++;
+            slides.AddRange(Progression.GetCurrentOverlays());
+            Assert.Equal(game <= 5, Progression.HasDeterminedOverlays);
+        }
+        Assert.Equal(new[] { OverlayType.FreeGift, OverlayType.Quest, OverlayType.PrizeWon, OverlayType.EarnCoins, OverlayType.HammerPreviewOverlay }, slides);
+        Assert.Equal(6, (int)user.gamesPlayed);
+    }
+
+    [Fact]
+    public void AnalyticCacheValuesLastInTheirFile()
+    {
+        Player();
+        string name = "Counts" + Guid.NewGuid().ToString("N");
+        new CacheInts(name).Increment("Games");
+        new CacheInts(name).Add("Games", 2);
+        Assert.Equal(3, new CacheInts(name).Get("Games"));
+        Assert.Equal(0, new CacheInts(name).Get("Other"));
+    }
+
+    [Theory]
+    [InlineData(95, "1H 35M")]
+    [InlineData(44, "44M")]
+    [InlineData(0.5, "30S")]
+    public void TimesShowInTheirLargestUnit(double minutes, string shown)
+    {
+        Assert.Equal(shown, Formating.FormatDateTime(TimeSpan.FromMinutes(minutes)));
+    }
+
+    [Fact]
+    public void CrossPromotionPrimesOnFirstUseAndCountsStarts()
+    {
+        Player();
+        PlayerPrefs.DeleteKey("CrossPromo_SinceLastSeen");
+        CrossPromoBalancer.SpawnIfReady();
+        Assert.Equal(3, CrossPromoBalancer.SinceLastSeen);
+        CrossPromoBalancer.ForceSpawn();
+        CrossPromoBalancer.SpawnIfReady();
+        Assert.Equal(0, CrossPromoBalancer.SinceLastSeen);
+        CrossPromoBalancer.Increment();
+        Assert.Equal(1, CrossPromoBalancer.SinceLastSeen);
+    }
+
+    [Fact]
+    public void AnIncentivisedAdCallsBackOnceWithItsResult()
+    {
+        Player();
+        var results = new List<Ads.AdState>();
+        var heard = new List<Ads.AdState>();
+        Ads.AdVendor.IncentivisedListener += heard.Add;
+        Ads.AdVendor.Init("test");
+        Ads.AdVendor.ShowIncentivised(results.Add);
+        Engine.Run(3f);
+        Ads.AdVendor.ShowIncentivised(results.Add);
+        Engine.Run(3f);
+        Ads.AdVendor.IncentivisedListener -= heard.Add;
+        Assert.Equal(new[] { Ads.AdState.IncentiviedComplete, Ads.AdState.IncentiviedComplete }, results);
+        Assert.Contains(Ads.AdState.AudioStarting, heard);
+        Assert.Contains(Ads.AdState.Hiden, heard);
+    }
+
+    [Fact]
+    public void EveryFourthChanceShowsAnInterstitial()
+    {
+        Player();
+        Ads.AdVendor.Init("test");
+        Ads.AdVendor.UseAutoAds = true;
+        string shown = Printed(() =>
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                Ads.AdVendor.UpdateAutoIntAndPlay();
+                Engine.Run(2.5f);
+            }
+        });
+        Assert.Equal(2, shown.Split("interstitial show").Length - 1);
+    }
+
+    [Fact]
+    public void BallsTakeTheLowestFreeDepthSlotOfTheirType()
+    {
+        MethodInfo claim = typeof(Ball).GetMethod("GetBallDepth", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo depth = typeof(Ball).GetField("_depth", BindingFlags.Instance | BindingFlags.NonPublic);
+        var go = new GameObject("Balls");
+        go.SetActive(false);
+        Ball[] balls = Enumerable.Range(0, 3).Select(i => go.AddComponent<Ball>()).ToArray();
+        foreach (Ball ball in balls)
+        {
+            ball.type = BallType.Heavy;
+            depth.SetValue(ball, claim.Invoke(ball, null));
+        }
+        Assert.Equal(new[] { 0, 1, 2 }, balls.Select(b => (int)depth.GetValue(b)));
+        typeof(Ball).GetMethod("OnDestroy", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(balls[1], null);
+        Assert.Equal(1, claim.Invoke(balls[0], null));
+        Assert.Equal(3, claim.Invoke(balls[0], null));
+    }
+
+    [Fact]
+    public void PreviewHammersAreThreeUnownedOnesWithAPopularOneFirst()
+    {
+        Player(u => u.hammersOwned.Add(1));
+        var go = new GameObject("HammerList");
+        go.SetActive(false);
+        HammerList list = go.AddComponent<HammerList>();
+        list.hammers = Enumerable.Range(0, 6).Select(i =>
+        {
+            var hammer = new GameObject("Hammer" + i);
+            hammer.SetActive(false);
+            hammer.AddComponent<Hammer>().productId = "hammer" + i;
+            return hammer;
+        }).ToArray();
+        list.popularHammers = new List<int> { 1, 4 };
+        go.SetActive(true);
+        for (int i = 0; i < 30; i++)
+        {
+            List<int> shown = list.SelectPreviewHammers();
+            Assert.Equal(4, shown[0]);
+            Assert.Equal(3, shown.Distinct().Count());
+            Assert.DoesNotContain(0, shown);
+            Assert.DoesNotContain(1, shown);
+        }
+    }
+
+    [Fact]
+    public void AnAchievementIsReportedOnceAndNotIfTheServiceHasItDone()
+    {
+        Player();
+        Social.localUser.Authenticate(ok => { });
+        Social.ReportProgress(GPGSIds.achievement_coconuts, 100, ok => { });
+        string printed = Printed(() =>
+        {
+            Achievements.LoadAchievements();
+            Achievements.UnlockAchievement(14);
+            Achievements.UnlockAchievement(13);
+            Achievements.UnlockAchievement(13);
+            Achievements.UnlockAchievement(99);
+        });
+        Assert.Equal("Google Play Games: achievement ACHIEVEMENT_ID_BIRD_WATCHING at 100%", printed.Split('\n')[0].Trim());
+        Assert.Equal(1, printed.Split("Google Play Games:").Length - 1);
+    }
+
+    [Fact]
+    public void TheGiftReminderIsScheduledReplacedAndCancelled()
+    {
+        NotificationManager.SetGiftNotification(DateTime.UtcNow.AddSeconds(-5));
+        Assert.Empty(LocalNotifications.Scheduled);
+        NotificationManager.SetGiftNotification(DateTime.UtcNow.AddMinutes(3));
+        NotificationManager.ResetGiftNotification("Title", "Text", 60);
+        Assert.Equal("Title", LocalNotifications.Scheduled.Values.Single().title);
+        NotificationManager.CancelLocalNotifcations();
+        Assert.Empty(LocalNotifications.Scheduled);
+    }
+}
