@@ -395,3 +395,71 @@ public class RuleTests
         Assert.Empty(LocalNotifications.Scheduled);
     }
 }
+
+/// <summary>Rules that need the game running, through the host.</summary>
+public class HostRuleTests
+{
+    [Fact]
+    public void APaidPurchaseAddsTheHammerRemovesAdsLinksTheServiceAndRestores()
+    {
+        string data = Harness.Returning();
+        Harness.Play(data, "wait 4\n");
+        string output = Harness.Play(data, "wait 4\nclick MainMenu Play\nwait 45\nclick EndScreen Store\nwait 4\npress 1400 500\nrelease 1150 500\nwait 2\n" +
+            "click HammerSelect Buy\nwait 2\nclick HammerStore Play\nwait 2\nshow\nclick GameServicePopup Link\nwait 5\nshow\n" +
+            "click InGameUI Pause\nwait 1\nclick Pause Settings\nwait 1\nshow Options\nclick Options RestorePurchases\n", null, Harness.Paid);
+        Assert.Contains("Billing: purchased hammer.mallet", output);
+        Assert.Contains("GameAnalytics: business USD 299 NonConsumable hammer.mallet cart Store", output);
+        Assert.Contains("Popups: GameServicePopup", output);
+        Assert.Contains("Google Play Games: player signed in", output);
+        Assert.Contains("ServerAssistant - Restore()", output);
+        Assert.Contains("State: InGame", output);
+        Assert.Contains("  RemoveAds  position (0.00, 0.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", output);
+        Assert.Contains("Trying to restorehammer.mallet", output);
+        LANTAVAN.Server.Local.User saved = Harness.SavedUser(data);
+        Assert.Contains((CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1, saved.hammersOwned);
+        Assert.False(saved.showAds);
+    }
+
+    [Fact]
+    public void EscapeCountsOnceASecond()
+    {
+        string output = Harness.Play(Harness.Returning(), seen => Escapes());
+        Assert.Equal(new[] { "QuitPopup", "none", "QuitPopup", "none" },
+            System.Text.RegularExpressions.Regex.Matches(output, "Popups: (\\w+)").Select(m => m.Groups[1].Value));
+    }
+
+    static IEnumerable<string> Escapes()
+    {
+        yield return "wait 4";
+        yield return "key A";
+        yield return "show";
+        yield return "key Escape";
+        yield return "wait 1";
+        yield return "show";
+        yield return "key A";
+        yield return "key Escape";
+        yield return "show";
+        System.Threading.Thread.Sleep(1100);
+        yield return "key Escape";
+        yield return "wait 1";
+        yield return "show";
+    }
+
+    [Fact]
+    public void EndScreenSlidesFillAtMostThreeRowsByPriority()
+    {
+        string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 9; }),
+            "wait 4\nclick MainMenu Play\nwait 45\n" + string.Concat(Enumerable.Repeat("key Space\n", 12)));
+        string[] batches = output.Substring(output.IndexOf("Entering state: GameOver")).Split("> key Space");
+        Assert.Equal(13, batches.Length);
+        foreach (string batch in batches)
+        {
+            var slides = System.Text.RegularExpressions.Regex.Matches(batch, @"ovelray: (\w+)").Select(m => m.Groups[1].Value).ToList();
+            Assert.Contains("PrizeWonSlide", slides);
+            Assert.Contains("FreeGiftSlide", slides);
+            Assert.DoesNotContain("OfferSlide", slides);
+            Assert.DoesNotContain("HammerPreviewSlide", slides);
+            Assert.InRange(slides.Count, 2, 3);
+        }
+    }
+}
