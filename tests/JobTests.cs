@@ -12,7 +12,7 @@ public class JobTests
 {
     const string ToMenu = "wait 4\n";
     const string LoseAGame = "click MainMenu Play\nwait 45\n";
-    const string Tutorial = "click MainMenu Play\nwait 4.2\npress\nwait 1.15\nrelease\n";
+    const string Tutorial = "wait 4\nclick MainMenu Play\nwait 4.2\npress\nwait 1.15\nrelease";
 
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
@@ -100,14 +100,18 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_HitBallsScoreAndLostLivesEndTheGame()
+    public void J05_HitBallsScoreAndLostLivesEndTheGameOnANewBest()
     {
-        string output = Harness.Play(Harness.NewDataFolder(), ToMenu + Tutorial + "wait 3\nshow\nwait 45\nshow\n");
+        string output = Harness.Play(Harness.NewDataFolder(), seen => Tutorial.Split('\n')
+            .Concat(new[] { "wait 3", "show" })
+            .Concat(Enumerable.Range(0, 200).TakeWhile(i => !seen().Contains("Entering state: Highscore")).Select(i => "wait 0.2"))
+            .Concat(new[] { "show" }));
         Assert.Contains("Score: 1  Lives: 3", output);
         Assert.Contains("state: 2", output);
         Assert.Contains("state: 0", output);
-        Assert.Contains("Entering state: Highscore", output);
-        Assert.Contains("Lives: 0", output);
+        Assert.Contains("Score: 1  Lives: 0", output);
+        Assert.Contains("Text HighscoreScreen/Best: TOP 1", output);
+        Assert.Matches("Sounds: .*NewHighscore", output);
     }
 
     static int Ends(string output) { return Count(output, "Entering state: GameOver") + Count(output, "Entering state: Highscore"); }
@@ -184,12 +188,6 @@ public class JobTests
         Assert.Contains("Started Game:From Level End", output);
         Assert.EndsWith("State: InGame", Regex.Match(output, @"Scene: Game  State: \w+", RegexOptions.RightToLeft).Value);
     }
-}
-
-public class JobTests2
-{
-    const string ToMenu = "wait 4\n";
-    const string LoseAGame = "click MainMenu Play\nwait 45\n";
 
     static System.DateTime Minutes(double minutes) { return System.DateTime.UtcNow.AddMinutes(minutes); }
 
@@ -340,19 +338,11 @@ public class JobTests2
         Assert.Contains("Popups: PurchaseSuccess", paid);
         Assert.EndsWith("Popups: none", Regex.Match(paid, "Popups: .*", RegexOptions.RightToLeft).Value.Trim());
     }
-}
-
-public class JobTests3
-{
-    const string ToMenu = "wait 4\n";
-    const string LoseAGame = "click MainMenu Play\nwait 45\n";
-
-    static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     [Fact]
     public void J21_AnAchievementIsReportedOnceAndListed()
     {
-        string output = Harness.Play(Harness.NewDataFolder(), seen => new[] { "wait 4", "click MainMenu Play", "wait 4.2", "press", "wait 1.15", "release", "wait 3" }
+        string output = Harness.Play(Harness.NewDataFolder(), seen => Tutorial.Split('\n').Concat(new[] { "wait 3" })
             .Concat(Enumerable.Range(0, 200).TakeWhile(i => !seen().Contains("Entering state: Highscore"))
                 .SelectMany(i => new[] { "press", "wait 0.6", "release", "wait 0.5" }))
             .Concat(new[] { "click HighscoreScreen ViewAchievements" }));
