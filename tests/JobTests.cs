@@ -221,12 +221,15 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_TheQuestShownOnTheSlideIsShownInTheNextGame()
+    public void J12_TheQuestShownOnTheSlideIsShownInTheNextGameAndCollectedForCoins()
     {
-        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), ToMenu + LoseAGame + "show\nclick EndScreen Reset\nwait 4\nshow\n");
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), ToMenu + LoseAGame + "show\nclick EndScreen Reset\nwait 4\nshow\n" +
+            "wait 45\nclick QuestSlide Collect\nwait 1\nclick Present OnMouseDown\nwait 3\nshow\n");
         string quest = Regex.Match(output, @"Text (?:SingleLine/Quest|MultiLine/QuestLine1): (.+)").Groups[1].Value.Trim();
         Assert.StartsWith("0/", quest);
-        Assert.Contains("Text Objective/Objective: " + quest, output.Replace("Text Quest/Objective", "Text Objective/Objective"));
+        Assert.Contains("Text Quest/Objective: " + quest, output);
+        Assert.Contains("Gift Reward:Coins: 50", output);
+        Assert.Contains("Coins: 50", output);
     }
 
     [Fact]
