@@ -80,6 +80,7 @@ namespace Host
                 FireCoins fire = cart.coins.Add<FireCoins>();
                 fire.particlesL = Particles(cart.coins, "Left");
                 fire.particlesR = Particles(cart.coins, "Right");
+                Anim(cart.coins).events.AddRange(new[] { (0.1f, "FireLeft"), (0.25f, "FireRight") });
                 cart.smoke = Obj("Smoke", go, 0f, 0f, false);
                 cart.chips = Obj("Chips", go, 0f, 0f, false);
                 cart.damage = Obj("Damage", go, 0f, 0f, false);
@@ -173,7 +174,7 @@ namespace Host
                 handler.animator = Anim(go);
                 handler.crates = Many(3, i =>
                 {
-                    GameObject box = Obj("Crate", go, -3f + 3f * i, 0f);
+                    GameObject box = Obj("Crate" + i, go, -3f + 3f * i, 0f);
                     Crate crate = box.Add<Crate>();
                     crate.anim = Anim(box);
                     crate.handler = handler;

@@ -85,13 +85,16 @@ namespace Host
             return found.OrderBy(go => go.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
 
-        /// <summary>Does what a button wired to METHOD does: calls it on the component of the object that has it.</summary>
+        /// <summary>
+        /// Does what a button wired to METHOD does: calls it on the component of the active object that has it. A
+        /// hidden popup is the one exception: its own buttons open it with Enter.
+        /// </summary>
         static void Click(string path, string method, string argument)
         {
             GameObject go = Find(path);
-            if (go == null)
+            if (go == null || !go.activeInHierarchy && !(method == "Enter" && go.GetComponent<Popup>() != null))
             {
-                Console.WriteLine("No object " + path);
+                Console.WriteLine("No active object " + path);
                 return;
             }
             int count = argument == null ? 0 : 1;
@@ -170,6 +173,7 @@ namespace Host
                 case AudioSource a: return "AudioSource(" + (a.isPlaying ? a.clip.name : "silent") + ")";
                 case Camera cam: return "Camera(" + (cam.enabled ? "on" : "off") + (cam.orthographic ? ", size " + cam.orthographicSize.ToString("0.##") : ", fov " + cam.fieldOfView.ToString("0.##")) + ")";
                 case LineRenderer l: return "LineRenderer(" + l.positions.Count + " points)";
+                case ParticleSystem p: return "ParticleSystem(" + p.emitted + " emitted)";
                 case Slider sl: return "Slider(" + sl.value.ToString("0.##") + ")";
                 case Behaviour b when !b.enabled: return c.GetType().Name + "(disabled)";
                 default: return c.GetType().Name;

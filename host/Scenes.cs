@@ -1,4 +1,4 @@
-// The game's scenes in build order (Splash, Loader, Game, then the Demo and LoadGame test scenes), the
+// The game's scenes in build order (Splash, Loader, Game, then the Demo, LoadGame and HeyzapTest test scenes), the
 // resources the game loads by name and the billing catalogue, built from the game's own classes.
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -22,6 +22,7 @@ namespace Host
             Engine.AddScene("Game", Game);
             Engine.AddScene("Demo", Demo);
             Engine.AddScene("LoadGame", () => Obj("LoadGame").Add<LoadGame>());
+            Engine.AddScene("HeyzapTest", () => Obj("HeyzapTest").Add<HeyzapTest>());
 
             for (int w = 1; w <= Worlds; w++)
             {
@@ -81,7 +82,7 @@ namespace Host
             camera3D.Add<Cam3D>().motion = Ease();
 
             // The hammer wakes before the map, which hides it and the castle until play starts.
-            GameObject pivot = Obj("Hammer", null, -6.5f, -0.9f);
+            GameObject pivot = Obj("Hammer", null, -3.5f, -0.9f);
             pivot.transform.rotation = Quaternion.Euler(0f, 0f, 290f);
             HammerLogic logic = pivot.Add<HammerLogic>();
             logic.powerCurve = Line(0f, 0f, 1f, 1f);
@@ -143,7 +144,7 @@ namespace Host
             tutorial.spawner = spawner;
             tutorial.ball = mediumBall;
             tutorial.hammer = logic;
-            tutorial.spawnPos = Obj("TutorialBallStart", tutorial.gameObject, -4.5f, 6f).transform;
+            tutorial.spawnPos = Obj("TutorialBallStart", tutorial.gameObject, -1.5f, 6f).transform;
             tutorial.overlay = Sprite(Obj("TutorialOverlay", tutorial.gameObject), "Overlay", 40f, 20f);
             tutorial.overlay.enabled = false;
 
@@ -159,7 +160,7 @@ namespace Host
             select.dropCurve = Ease();
             select.flingCurve = Ease();
             select.ballPrefab = lightBall;
-            select.ballSpawnPos = Obj("DemoBallStart", select.gameObject, -3f, 6f).transform;
+            select.ballSpawnPos = Obj("DemoBallStart", select.gameObject, 0f, 6f).transform;
             select.store = store;
 
             GameObject music = Obj("BackgroundAudio");
@@ -363,6 +364,7 @@ namespace Host
             prize.offerBand = new Color(1f, 0.4f, 0.2f);
             prize.hammer = Obj("PrizeHammer", prize.gameObject, 0f, 0f, false);
             prize.hammer.Add<PrizeHammer>();
+            Anim(prize.hammer).events.AddRange(new[] { (0.3f, "PlayFlourish"), (0.9f, "PlayHit") });
             prize.hammerParent = Obj("HammerSpot", prize.hammer);
             prize.coinText = Label(prize.gameObject, "CoinsWon", "", false);
             prize.lightEffect = Ui("Light", prize.gameObject, false);
@@ -431,7 +433,6 @@ namespace Host
         static void Demo()
         {
             Obj("Demo").Add<Demo>();
-            Obj("HeyzapTest").Add<HeyzapTest>();
             BgAudioTest tracks = Obj("BgAudioTest").Add<BgAudioTest>();
             tracks.tracks = Many(3, i => Clip("track" + (i + 1), 90f));
             tracks.source = tracks.gameObject.Add<AudioSource>();

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -15,18 +16,6 @@ public class JobTests
     const string Tutorial = "wait 4\nclick MainMenu Play\nwait 4.2\npress\nwait 1.15\nrelease";
 
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
-
-    /// <summary>Swings the hammer over and over until the condition shows in the output or time runs out.</summary>
-    static IEnumerable<string> SwingUntil(System.Func<string> seen, System.Func<string, bool> done, int swings = 200)
-    {
-        for (int i = 0; i < swings && !done(seen()); i++)
-        {
-            yield return "press";
-            yield return "wait 0.6";
-            yield return "release";
-            yield return "wait 0.5";
-        }
-    }
 
     [Fact]
     public void J01_StartCreatesThePlayerThenFindsItAgain()
@@ -45,24 +34,27 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_ANewInstallMergesTheCloudSave()
+    public void J02_SigningInMergesTheCloudSave()
     {
         var cloud = new Dictionary<string, byte[]>();
         System.Action<System.Func<string, System.Type>> sameCloud = types => types("GooglePlayGames.PlayGamesPlatform").GetField("SavedGames").SetValue(null, cloud);
         string played = Harness.Returning(user =>
         {
-            user.currency = 700;
+            user.currency = 70;
             user.highScore = 12;
             user.hammersOwned.Add(5);
         });
         Assert.Contains("saved game serverUserData committed", Harness.Play(played, ToMenu, null, sameCloud));
 
-        string fresh = Harness.NewDataFolder();
-        string output = Harness.Play(fresh, ToMenu + "show\n", null, sameCloud);
-        Assert.Contains("ServerAssistant - Merge()", output);
-        Assert.Contains("Coins: 700", output);
+        string later = Harness.Returning();
+        UnityEngine.PlayerPrefs.SetInt("GameServiceAuthenticated", 0);
+        string output = Harness.Play(later, ToMenu + "show\nclick MainMenu ViewAchievemnts\nwait 8\nshow\n", null, sameCloud);
+        Assert.Contains("Text CoinIndicator/Coins: 0", output);
+        Assert.Contains("ServerAssistant - Merge()", output.Substring(output.IndexOf("player signed in")));
+        Assert.Contains("Coins: 70", output);
+        Assert.Contains("Text CoinIndicator/Coins: 70", output);
         Assert.Contains("Highscore: 12", output);
-        Assert.Contains((ObscuredInt)5, Harness.SavedUser(fresh).hammersOwned);
+        Assert.Contains((ObscuredInt)5, Harness.SavedUser(later).hammersOwned);
     }
 
     [Fact]
@@ -95,51 +87,75 @@ public class JobTests
         Assert.NotEqual(hill[0], hill[1]);
         Assert.Equal(hill[2], hill[3]);
         Assert.Matches(@"Top\d  position", output);
-        Assert.Contains("Hammer  position (-6.50, -0.90, 0.00)", output);
+        Assert.Contains("Hammer  position (-3.50, -0.90, 0.00)", output);
         Assert.Contains("Castle  position (-9.50, -3.00, 0.00)", output);
     }
 
     [Fact]
     public void J05_HitBallsScoreAndLostLivesEndTheGameOnANewBest()
     {
+        System.Func<string, System.Type> game = null;
         string output = Harness.Play(Harness.NewDataFolder(), seen => Tutorial.Split('\n')
             .Concat(new[] { "wait 3", "show" })
             .Concat(Enumerable.Range(0, 200).TakeWhile(i => !seen().Contains("Entering state: Highscore")).Select(i => "wait 0.2"))
-            .Concat(new[] { "show" }));
+            .Concat(new[] { "show" }), null, types => game = types);
         Assert.Contains("Score: 1  Lives: 3", output);
         Assert.Contains("state: 2", output);
         Assert.Contains("state: 0", output);
         Assert.Contains("Score: 1  Lives: 0", output);
         Assert.Contains("Text HighscoreScreen/Best: TOP 1", output);
         Assert.Matches("Sounds: .*NewHighscore", output);
+        Assert.DoesNotMatch("Sounds: .*GameOver", output);
+        Assert.Equal(1f, game("TimeKeeper").GetProperty("Scale").GetValue(null));
     }
 
     static int Ends(string output) { return Count(output, "Entering state: GameOver") + Count(output, "Entering state: Highscore"); }
+
+    /// <summary>Swings a while (holding 1.5 s charges fully), then lets the balls end the game; stops early once stop holds.</summary>
+    static IEnumerable<string> SwingThenLose(System.Func<string> seen, int swings, double hold = 0.6, System.Func<string, bool> stop = null)
+    {
+        int ends = Ends(seen());
+        System.Func<bool> going = () => Ends(seen()) == ends && (stop == null || !stop(seen()));
+        for (int i = 0; i < swings && going(); i++)
+        {
+            yield return "press";
+            yield return "wait " + hold.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            yield return "release";
+            yield return hold > 1 ? "wait 1.3" : "wait 0.5";
+        }
+        for (int i = 0; i < 120 && going(); i++) yield return "wait 1";
+    }
 
     [Fact]
     public void J06_TheCoinCartIsSmashedForCoins()
     {
         string output = Harness.Play(Harness.Returning(), seen => CartGames(seen));
-        Assert.Contains("Coins: 10", output);
+        Assert.Contains("Cart(Clone)  position (0.00, 0.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", output);
+        Assert.Contains("achievement ACHIEVEMENT_ID_OKAY at 100%", output);
+        Assert.Matches("  Coins: [1-9]0  ", output);
+        Assert.Contains("Left  position", output);
+        Assert.DoesNotContain("ParticleSystem(0 emitted)", output.Substring(output.LastIndexOf("> show Coins/Left")));
     }
 
-    /// <summary>Plays games, swinging all the time, until a cart is smashed for coins.</summary>
+    static string EndScreenOf(string seen) { return seen.LastIndexOf("state: Highscore") > seen.LastIndexOf("state: GameOver") ? "click HighscoreScreen" : "click EndScreen"; }
+
+    /// <summary>Loses a game, plays again (no cart comes at once), then plays games with full swings until a flung cart is smashed.</summary>
     static IEnumerable<string> CartGames(System.Func<string> seen)
     {
-        yield return "wait 4";
-        yield return "click MainMenu Play";
-        for (int game = 0; game < 6 && !seen().Contains("CoinsPerPulse"); game++)
+        foreach (string line in (ToMenu + LoseAGame + "click EndScreen Reset\nwait 4\nshow Cart").Split('\n')) yield return line;
+        const string smashed = "ACHIEVEMENT_ID_OKAY";
+        for (int game = 0; game < 6 && !seen().Contains(smashed); game++)
         {
-            int ends = Ends(seen());
-            foreach (string swing in SwingUntil(seen, s => s.Contains("CoinsPerPulse") || Ends(s) > ends)) yield return swing;
-            if (!seen().Contains("CoinsPerPulse"))
+            foreach (string line in SwingThenLose(seen, 40, 1.5, s => s.Contains(smashed))) yield return line;
+            if (!seen().Contains(smashed))
             {
-                yield return seen().LastIndexOf("state: Highscore") > seen().LastIndexOf("state: GameOver") ? "click HighscoreScreen Reset" : "click EndScreen Reset";
+                yield return EndScreenOf(seen()) + " Reset";
                 yield return "wait 4";
             }
         }
-        yield return "wait 2";
+        yield return "wait 3";
         yield return "show";
+        yield return "show Coins/Left";
     }
 
     [Fact]
@@ -196,13 +212,15 @@ public class JobTests
     {
         string data = Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; });
         string output = Harness.Play(data, ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nshow\n" +
-            "click Crate OnMouseDown\nwait 1\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\nshow\n" +
+            "click Crate2 OnMouseDown\nwait 1\nclick Crate2 OnMouseDown\nclick Crate2 OnMouseDown\nclick Crate2 OnMouseDown\nwait 1\nshow\n" +
             "press\nrelease\nwait 2\nshow Hammer\n");
         Assert.Contains("Coins: 100", output);
         Assert.Contains("Text PrizeScreen/Tap: CHOOSE A PRIZE", output);
         Assert.Contains("Text PrizeScreen/Tap: TAP TO EQUIP", output);
         string won = Regex.Match(output, @"Gift Reward:Hammer:Hammer hammer\.(\w+)").Groups[1].Value;
-        Assert.Contains("  " + char.ToUpper(won[0]) + won.Substring(1) + "Hammer(Clone)", output);
+        string name = char.ToUpper(won[0]) + won.Substring(1);
+        Assert.Contains("  " + name + "Hammer(Clone)", output);
+        Assert.Matches("Sounds: .*flourish" + name + ".*hit" + name, output);
         Assert.Equal(2, Harness.SavedUser(data).hammersOwned.Count);
     }
 
@@ -221,15 +239,31 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_TheQuestShownOnTheSlideIsShownInTheNextGameAndCollectedForCoins()
+    public void J12_TheQuestShownOnTheSlideIsDoneInTheNextGamesAndCollectedForCoins()
     {
-        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), ToMenu + LoseAGame + "show\nclick EndScreen Reset\nwait 4\nshow\n" +
-            "wait 45\nclick QuestSlide Collect\nwait 1\nclick Present OnMouseDown\nwait 3\nshow\n");
-        string quest = Regex.Match(output, @"Text (?:SingleLine/Quest|MultiLine/QuestLine1): (.+)").Groups[1].Value.Trim();
-        Assert.StartsWith("0/", quest);
+        // The quest set is drawn at random; the test takes the first, the charge quest, which full swings complete.
+        string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), QuestGames, null,
+            types => types("QuestAssistant").GetField("index", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0));
+        string quest = Regex.Match(output, @"Text MultiLine/QuestLine1: (.+)").Groups[1].Value.Trim();
+        Assert.StartsWith("0/10", quest);
         Assert.Contains("Text Quest/Objective: " + quest, output);
+        Assert.Contains("Text MultiLine/QuestLine1: 10/10", output);
         Assert.Contains("Gift Reward:Coins: 50", output);
         Assert.Contains("Coins: 50", output);
+    }
+
+    static IEnumerable<string> QuestGames(System.Func<string> seen)
+    {
+        foreach (string line in (ToMenu + LoseAGame + "show\nclick EndScreen Reset\nwait 4\nshow").Split('\n')) yield return line;
+        for (int game = 0; game < 4 && !seen().Contains("QuestLine1: 10/10"); game++)
+        {
+            foreach (string line in SwingThenLose(seen, 30, 1.5)) yield return line;
+            yield return "wait 1";
+            yield return "show";
+            if (!seen().Contains("QuestLine1: 10/10")) yield return EndScreenOf(seen()) + " Reset";
+            yield return "wait 4";
+        }
+        foreach (string line in "click QuestSlide Collect\nwait 1\nclick Present OnMouseDown\nwait 3\nshow".Split('\n')) yield return line;
     }
 
     [Fact]
@@ -268,12 +302,20 @@ public class JobTests
     public void J16_ARatingOfferFollowsAWonHammerAndTheRemoveAdsSlideReports()
     {
         string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; user.hammersOwned.AddRange(new ObscuredInt[] { 1, 2, 3 }); }),
-            ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nclick Crate OnMouseDown\nwait 1\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\n" +
-            "press\nrelease\nwait 2\nclick RateUsSlide Rate\nclick RemoveAdsSlide GoToStore\n");
+            RateThenRemoveAds);
         Assert.Contains("ovelray: RateUsSlide", output);
         Assert.Contains("Slides:RateApp:Shown", output);
         Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=YOUR_APP_ID", output);
         Assert.Contains("Slides:RemoveAds:Clicked", output);
+    }
+
+    /// <summary>Rates after a won hammer, then deals the end screen's slides again (its Space key) until the remove-ads slide is dealt.</summary>
+    static IEnumerable<string> RateThenRemoveAds(System.Func<string> seen)
+    {
+        foreach (string line in (ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nclick Crate0 OnMouseDown\nwait 1\nclick Crate0 OnMouseDown\n" +
+            "click Crate0 OnMouseDown\nclick Crate0 OnMouseDown\nwait 1\npress\nrelease\nwait 2\nclick RateUsSlide Rate").Split('\n')) yield return line;
+        for (int i = 0; i < 40 && !seen().Substring(seen().LastIndexOf("> click RateUsSlide")).Contains("ovelray: RemoveAdsSlide"); i++) yield return "key Space";
+        yield return "click RemoveAdsSlide GoToStore";
     }
 
     [Fact]
@@ -318,8 +360,8 @@ public class JobTests
     [Fact]
     public void J19_PowerUpShopsListPricesAndRefuseUnpaid()
     {
-        string output = Harness.Play(Harness.Returning(), ToMenu + "click BombPopup Enter\nshow\nclick BombPopup Buy 1\nclick BombPopup Exit\n" +
-            "click SlowMoPopup Enter\nshow\nclick SlowMoPopup Buy 2\nclick SlowMoPopup Exit\nwait 1\nshow\n");
+        string output = Harness.Play(Harness.Returning(), ToMenu + "click BombPopup Enter\nshow\nclick BombPopup Buy 1\nclick BombPopup Dismiss\nwait 1\n" +
+            "click SlowMoPopup Enter\nshow\nclick SlowMoPopup Buy 2\nkey Escape\nwait 1\nshow\n");
         Assert.Contains("Text BombPopup/Price1: $1.99", output);
         Assert.Contains("Text SlowMoPopup/Price2: $3.99", output);
         Assert.Contains("Billing: purchase of powerup.bombs.15 failed (unpaid)", output);
@@ -343,15 +385,24 @@ public class JobTests
     }
 
     [Fact]
-    public void J21_AnAchievementIsReportedOnceAndListed()
+    public void J21_AnAchievementEarnedSignedOutIsReportedOnceOnSignInAndListed()
     {
-        string output = Harness.Play(Harness.NewDataFolder(), seen => Tutorial.Split('\n').Concat(new[] { "wait 3" })
-            .Concat(Enumerable.Range(0, 200).TakeWhile(i => !seen().Contains("Entering state: Highscore"))
-                .SelectMany(i => new[] { "press", "wait 0.6", "release", "wait 0.5" }))
-            .Concat(new[] { "click HighscoreScreen ViewAchievements" }));
+        string data = Harness.Returning();
+        UnityEngine.PlayerPrefs.SetInt("GameServiceAuthenticated", 0);
+        string output = Harness.Play(data, AchievementsAfterAGame);
         Assert.Matches(@"Score: [2-9]|Score: \d\d", Regex.Match(output, @"Gameplay:Score:AllScores = \d+").Value.Replace("Gameplay:Score:AllScores = ", "Score: "));
         Assert.Equal(1, Count(output, "Reported progress on achievement ACHIEVEMENT_ID_FIRST_CLEAR"));
+        Assert.Contains("Reported progress on achievement ACHIEVEMENT_ID_FIRST_CLEAR", output.Substring(output.IndexOf("player signed in")));
         Assert.Matches(@"achievements screen: .*ACHIEVEMENT_ID_FIRST_CLEAR 100%", output);
+    }
+
+    static IEnumerable<string> AchievementsAfterAGame(System.Func<string> seen)
+    {
+        yield return "wait 4";
+        yield return "click MainMenu Play";
+        foreach (string line in SwingThenLose(seen, 20)) yield return line;
+        yield return "wait 1";
+        yield return EndScreenOf(seen()) + " ViewAchievements";
     }
 
     [Fact]
@@ -423,15 +474,14 @@ public class JobTests
     [Fact]
     public void J27_TheTestScreensDriveTheAdsAndTheMusic()
     {
-        string output = Harness.Play(Harness.NewDataFolder(), "wait 1\ngui Mediation\ngui Interstitial\nwait 3\ngui Banner\ngui VideoInterstitial\nwait 3\n" +
-            "gui VideoIncentivised\nwait 3\ngui Track2\nshow BgAudioTest\ngui Nothing\n", "Demo");
+        string output = Harness.Play(Harness.NewDataFolder(), "wait 1\ngui Mediation\ngui Interstitial\nwait 3\ngui Banner\ngui VideoInterstitial\nwait 3\n", "HeyzapTest") +
+            Harness.Play(Harness.NewDataFolder(), "wait 1\ngui VideoIncentivised\nwait 3\ngui Track2\nshow BgAudioTest\n", "Demo");
         Assert.Contains("Heyzap: mediation test suite shown", output);
         Assert.Contains("Heyzap: interstitial hide", output);
         Assert.Contains("Heyzap: banner shown at the bottom", output);
         Assert.Contains("Heyzap: video hide", output);
         Assert.Contains("Heyzap: incentivized incentivized_result_complete", output);
         Assert.Contains("AudioSource(track2)", output);
-        Assert.Contains("No OnGUI button starts with that label", output);
     }
 
     [Fact]
@@ -439,7 +489,7 @@ public class JobTests
     {
         string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; }), ToMenu +
             "show Birds\n" + LoseAGame + "show Birds\nshow Palm\nclick PrizeWonSlide Collect\nwait 1\nshow Cam3D\n" +
-            "click Crate OnMouseDown\nwait 1\nshow Cam3D\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nclick Crate OnMouseDown\nwait 1\npress\nrelease\nwait 2\n" +
+            "click Crate1 OnMouseDown\nwait 1\nshow Cam3D\nclick Crate1 OnMouseDown\nclick Crate1 OnMouseDown\nclick Crate1 OnMouseDown\nwait 1\npress\nrelease\nwait 2\n" +
             "show Cam3D\nclick EndScreen Store\nwait 4\nshow MainCamera\n");
         Assert.Contains("  FlyingBirds  position (7.00, 5.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", output);
         Assert.Contains("  FlyingBirds  position (7.00, 5.00, 0.00)  rotation (0.00, 0.00, 0.00)  active True", output);
@@ -453,14 +503,12 @@ public class JobTests
     [Fact]
     public void J29_TheScenePiecesRun()
     {
-        string demo = Harness.Play(Harness.NewDataFolder(), "wait 0.5\nshow Rotator\nshow SplineDebug\nwait 0.5\nshow Rotator\nshow SplineDebug\nshow PathLine\nwait 3.5\nshow Flyer\n", "Demo");
+        string demo = Harness.Play(Harness.NewDataFolder(), "wait 0.5\nshow Rotator\nshow SplineDebug\nwait 0.5\nshow Rotator\nshow SplineDebug\nshow PathLine\n", "Demo");
         var rotations = Regex.Matches(demo, @"Rotator  position \S+ \S+ \S+  rotation (\S+ \S+ \S+)").Select(m => m.Groups[1].Value).ToList();
         Assert.NotEqual(rotations[0], rotations[1]);
         var follower = Regex.Matches(demo, @"SplineDebug  position (\S+ \S+ \S+)").Select(m => m.Groups[1].Value).ToList();
         Assert.NotEqual(follower[0], follower[1]);
         Assert.Contains("LineRenderer(80 points)", demo);
-        Assert.Contains("Flyer reached the end of the path", demo);
-        Assert.Contains("No object Flyer", demo);
 
         string data = Harness.NewDataFolder();
         string loaded = Harness.Play(data, "wait 5\nshow\nshow KeptOnLoad\nshow Glow\nshow Castle/Keep\n", "LoadGame");

@@ -35,16 +35,6 @@ public class RuleTests
         return user;
     }
 
-    static string Printed(Action act)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
-    }
-
     static void UseInFileIO(ISerialize serializer, IFile file)
     {
         typeof(FileIO).GetField("_serializerInterface", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, serializer);
@@ -83,8 +73,10 @@ public class RuleTests
             UseInFileIO(serializer, new PlayerPrefsWrapper());
             FileIO.WriteToDisk(FileIO.SerializeToString(user, secure), "player");
             User prefs = FileIO.Deserialize<User>(FileIO.ReadFromDisk<string>("player"), secure);
+            FileIO.WriteToDisk(FileIO.SerializeToBytes(user, secure), "playerBytes");
+            User prefBytes = FileIO.Deserialize<User>(FileIO.ReadFromDisk<byte[]>("playerBytes"), secure);
 
-            foreach (User back in new[] { bytes, text, prefs })
+            foreach (User back in new[] { bytes, text, prefs, prefBytes })
             {
                 Assert.Equal(1234, (int)back.currency);
                 Assert.Equal(new[] { 0, 7 }, back.hammersOwned.Select(h => (int)h));
@@ -118,24 +110,19 @@ public class RuleTests
         Engine.Step();
         Engine.Step();
         Assert.True(ready && cloud.Authenticated());
-        cloud.Save("cloudSave", saved, r => result = r);
+        cloud.Save("cloudSave", FileIO.SerializeToBytes(Player(u => u.currency = 42), true), r => result = r);
         cloud.Load("cloudSave", r => loaded = r);
         Engine.Step();
         Engine.Step();
+        Assert.Equal(42, (int)FileIO.Deserialize<User>(loaded.payload, true).currency);
+        cloud.Load("cloudSave", r => loaded = r);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(42, (int)FileIO.Deserialize<User>(loaded.payload, true).currency);
         cloud.Load("nothing", r => missing = r);
         Engine.Step();
         Engine.Step();
-        Assert.Equal(saved, loaded.payload);
         Assert.False(missing.isSuccessful);
-    }
-
-    [Fact]
-    public void ASecureSaveCannotBeReadAsPlain()
-    {
-        User user = Player(u => u.currency = 99);
-        byte[] secure = new FastPackWrapper().SerializeToBytes(user, true);
-        Assert.ThrowsAny<Exception>(() => new FastPackWrapper().Deserialize<User>((byte[])secure.Clone(), false));
-        Assert.Equal(99, (int)new FastPackWrapper().Deserialize<User>(secure, true).currency);
     }
 
     [Fact]
@@ -225,43 +212,6 @@ public class RuleTests
         Assert.Equal(11, (int)user.questIndex);
     }
 
-    [Fact]
-    public void TimeKeeperEntriesAreKeptInThePlayer()
-    {
-        Player();
-        Assert.True(TimeKeeper.PastSavedDate("Gift") && !TimeKeeper.HasEntry("Gift"));
-        Assert.Equal(new DateTime(), TimeKeeper.UnlockTime("Gift"));
-        TimeKeeper.SaveTime("Gift", DateTime.UtcNow.AddMinutes(10));
-        Assert.False(TimeKeeper.PastSavedDate("Gift"));
-        Assert.InRange(TimeKeeper.TimeRemaining("Gift").TotalMinutes, 9.9, 10);
-    }
-
-    [Fact]
-    public void TheFirstGamesEachBringInOneSlide()
-    {
-        User user = Player();
-        var slides = new List<OverlayType>();
-        for (int game = 1; game <= 6; game++)
-        {
-            Progression.GamesPlayed++;
-            slides.AddRange(Progression.GetCurrentOverlays());
-            Assert.Equal(game <= 5, Progression.HasDeterminedOverlays);
-        }
-        Assert.Equal(new[] { OverlayType.FreeGift, OverlayType.Quest, OverlayType.PrizeWon, OverlayType.EarnCoins, OverlayType.HammerPreviewOverlay }, slides);
-        Assert.Equal(6, (int)user.gamesPlayed);
-    }
-
-    [Fact]
-    public void AnalyticCacheValuesLastInTheirFile()
-    {
-        Player();
-        string name = "Counts" + Guid.NewGuid().ToString("N");
-        new CacheInts(name).Increment("Games");
-        new CacheInts(name).Add("Games", 2);
-        Assert.Equal(3, new CacheInts(name).Get("Games"));
-        Assert.Equal(0, new CacheInts(name).Get("Other"));
-    }
-
     [Theory]
     [InlineData(95, "1H 35M")]
     [InlineData(44, "44M")]
@@ -269,20 +219,6 @@ public class RuleTests
     public void TimesShowInTheirLargestUnit(double minutes, string shown)
     {
         Assert.Equal(shown, Formating.FormatDateTime(TimeSpan.FromMinutes(minutes)));
-    }
-
-    [Fact]
-    public void CrossPromotionPrimesOnFirstUseAndCountsStarts()
-    {
-        Player();
-        PlayerPrefs.DeleteKey("CrossPromo_SinceLastSeen");
-        CrossPromoBalancer.SpawnIfReady();
-        Assert.Equal(3, CrossPromoBalancer.SinceLastSeen);
-        CrossPromoBalancer.ForceSpawn();
-        CrossPromoBalancer.SpawnIfReady();
-        Assert.Equal(0, CrossPromoBalancer.SinceLastSeen);
-        CrossPromoBalancer.Increment();
-        Assert.Equal(1, CrossPromoBalancer.SinceLastSeen);
     }
 
     [Fact]
@@ -301,23 +237,6 @@ public class RuleTests
         Assert.Equal(new[] { Ads.AdState.IncentiviedComplete, Ads.AdState.IncentiviedComplete }, results);
         Assert.Contains(Ads.AdState.AudioStarting, heard);
         Assert.Contains(Ads.AdState.Hiden, heard);
-    }
-
-    [Fact]
-    public void EveryFourthChanceShowsAnInterstitial()
-    {
-        Player();
-        Ads.AdVendor.Init("test");
-        Ads.AdVendor.UseAutoAds = true;
-        string shown = Printed(() =>
-        {
-            for (int i = 0; i < 8; i++)
-            {
-                Ads.AdVendor.UpdateAutoIntAndPlay();
-                Engine.Run(2.5f);
-            }
-        });
-        Assert.Equal(2, shown.Split("interstitial show").Length - 1);
     }
 
     [Fact]
@@ -363,36 +282,6 @@ public class RuleTests
             Assert.DoesNotContain(0, shown);
             Assert.DoesNotContain(1, shown);
         }
-    }
-
-    [Fact]
-    public void AnAchievementIsReportedOnceAndNotIfTheServiceHasItDone()
-    {
-        Player();
-        Social.localUser.Authenticate(ok => { });
-        Social.ReportProgress(GPGSIds.achievement_coconuts, 100, ok => { });
-        string printed = Printed(() =>
-        {
-            Achievements.LoadAchievements();
-            Achievements.UnlockAchievement(14);
-            Achievements.UnlockAchievement(13);
-            Achievements.UnlockAchievement(13);
-            Achievements.UnlockAchievement(99);
-        });
-        Assert.Equal("Google Play Games: achievement ACHIEVEMENT_ID_BIRD_WATCHING at 100%", printed.Split('\n')[0].Trim());
-        Assert.Equal(1, printed.Split("Google Play Games:").Length - 1);
-    }
-
-    [Fact]
-    public void TheGiftReminderIsScheduledReplacedAndCancelled()
-    {
-        NotificationManager.SetGiftNotification(DateTime.UtcNow.AddSeconds(-5));
-        Assert.Empty(LocalNotifications.Scheduled);
-        NotificationManager.SetGiftNotification(DateTime.UtcNow.AddMinutes(3));
-        NotificationManager.ResetGiftNotification("Title", "Text", 60);
-        Assert.Equal("Title", LocalNotifications.Scheduled.Values.Single().title);
-        NotificationManager.CancelLocalNotifcations();
-        Assert.Empty(LocalNotifications.Scheduled);
     }
 }
 

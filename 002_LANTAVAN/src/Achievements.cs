@@ -3,7 +3,8 @@ using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Achievements by number, each with its own game-service id. An unlock is reported to the game
-/// service once; the ones the service already has completed are not reported again.
+/// service once; the ones the service already has completed are not reported again. Unlocks while
+/// signed out wait for the next sign-in.
 /// </summary>
 public static class Achievements
 {
@@ -36,20 +37,29 @@ public static class Achievements
     };
 
     private static readonly HashSet<string> _reported = new HashSet<string>();
+    private static readonly HashSet<string> _unreported = new HashSet<string>();
 
     public static void UnlockAchievement(int achievement)
     {
         string id;
-        if (!_ids.TryGetValue(achievement, out id) || !_reported.Add(id))
+        if (!_ids.TryGetValue(achievement, out id) || _reported.Contains(id))
         {
             return;
         }
 
+        if (!UnityEngine.Social.localUser.authenticated)
+        {
+            _unreported.Add(id);
+            return;
+        }
+
+        _reported.Add(id);
         GameService.ReportAchievement(id);
     }
 
     /// <summary>
-    /// Remembers the achievements the game service has completed.
+    /// Remembers the achievements the game service has completed, then reports the ones unlocked
+    /// while signed out. Called on sign-in.
     /// </summary>
     public static void LoadAchievements()
     {
@@ -62,6 +72,15 @@ public static class Achievements
                     _reported.Add(achievement.id);
                 }
             }
+
+            foreach (string id in _unreported)
+            {
+                if (_reported.Add(id))
+                {
+                    GameService.ReportAchievement(id);
+                }
+            }
+            _unreported.Clear();
         });
     }
 }

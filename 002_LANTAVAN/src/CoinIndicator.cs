@@ -30,7 +30,7 @@ public class CoinIndicator : MonoBehaviour
     // status vars ==========
     private bool _isAnimating;
     private int displayedCoins;
-    private int coinsPerPulse;
+    private int coinsPerPulse = 1;
     #endregion
 
     // initialization/destructor ========================================

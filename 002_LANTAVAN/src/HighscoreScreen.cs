@@ -1,7 +1,6 @@
-using System;
-
 /// <summary>
-/// The game-over screen for a new best score: the end screen, entered with its own sound.
+/// The game-over screen for a new best score: the end screen, shown with its own sound in place of
+/// the game-over one.
 /// </summary>
 public class HighscoreScreen : EndScreen
 {
@@ -10,9 +9,12 @@ public class HighscoreScreen : EndScreen
         get { return global::State.Highscore; }
     }
 
-    public override void Enter(Action callback = null)
+    // Hides EndScreen.OnEnable, as a message of the same name does, so only the new-best sound plays.
+    private void OnEnable()
     {
-        base.Enter(callback);
+        score.text = ScoreKeeper.Score.ToString();
+        highScore.text = "TOP " + ScoreKeeper.Highscore;
+
         AudioManager.PlaySound(SoundFX.Highscore, 1f);
     }
 }

@@ -12,6 +12,7 @@ public abstract class Popup : MonoBehaviour
     {
         gameObject.SetActive(true);
         anim.SetTrigger("Enter");
+        Popups.SetActive(this);
     }
 
     public void Exit()

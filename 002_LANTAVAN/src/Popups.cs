@@ -91,6 +91,14 @@ public class Popups : MonoBehaviour
         _activePopup.Exit();
     }
 
+    /// <summary>
+    /// Popup.Enter reports here, so a popup opened by its own button can be closed too.
+    /// </summary>
+    public static void SetActive(Popup popup)
+    {
+        _Instance._activePopup = popup;
+    }
+
     public static void CloseActivePopup()
     {
         AudioManager.PlaySound(SoundFX.WhooshOut, 1f);

@@ -65,7 +65,6 @@ public static class Purchasing
     {
         UserAssistant.DisableAds();
         Settings.NoAds = true;
-        Ads.AdVendor.UseAutoAds = false;
 
         if (_restoring)
         {

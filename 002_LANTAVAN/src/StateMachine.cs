@@ -93,6 +93,7 @@ public class StateMachine : MonoBehaviour
             //Just centers the map, not the best way
             Map.CenterMap(() =>
             {
+                if (OnGameBegin != null) OnGameBegin();
                 EnterNewState(DefaultState, null);
                 return;
             });

@@ -56,6 +56,7 @@ public class TutorialHandler : MonoBehaviour
 
         NorleBex.Analytics.Event("Progression:Tutorial:Tutorial Plays",tutes);
 
+        TimeKeeper.Scale = 1;
         spawner.PauseForTutorial = false;
         Settings.CompletedTutorial = true;
     }

@@ -5,17 +5,17 @@ namespace GameAnalyticsSDK
 {
     public class GA_Resource
     {
-        public enum GAResourceFlowType { Undefined, GAResourceFlowTypeSource, GAResourceFlowTypeSink }
+        public enum GAResourceFlowType { GAResourceFlowTypeSource, GAResourceFlowTypeSink }
     }
 
     public class GA_Error
     {
-        public enum GAErrorSeverity { Undefined, GAErrorSeverityDebug, GAErrorSeverityInfo, GAErrorSeverityWarning, GAErrorSeverityError, GAErrorSeverityCritical }
+        public enum GAErrorSeverity { GAErrorSeverityWarning }
     }
 
     public class GA_Setup
     {
-        public enum GAGender { Undefined, male, female }
+        public enum GAGender { }
     }
 
     public static class GameAnalytics

@@ -12,11 +12,11 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 
     public class PlayGamesClientConfiguration
     {
-        public bool SavedGamesEnabled { get; private set; }
+        internal bool SavedGamesEnabled { get; private set; }
 
         public class Builder
         {
@@ -35,39 +35,20 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
-    public enum SavedGameRequestStatus { Success, TimeoutError, InternalError, AuthenticationError, BadInputError }
-    public enum SelectUIStatus { SavedGameSelected, UserClosedUI, InternalError, TimeoutError, AuthenticationError, BadInputError }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+    public enum SavedGameRequestStatus { Success, AuthenticationError }
+    public enum SelectUIStatus { SavedGameSelected, UserClosedUI }
 
-    public interface ISavedGameMetadata
-    {
-        string Filename { get; }
-        string Description { get; }
-        TimeSpan TotalTimePlayed { get; }
-    }
+    public interface ISavedGameMetadata { }
 
+    /// <summary>The description and play time a commit would set; this stand-in keeps only the bytes.</summary>
     public class SavedGameMetadataUpdate
     {
-        public string UpdatedDescription { get; private set; }
-        public TimeSpan? UpdatedPlayedTime { get; private set; }
-
         public class Builder
         {
-            readonly SavedGameMetadataUpdate _update = new SavedGameMetadataUpdate();
-
-            public Builder WithUpdatedDescription(string description)
-            {
-                _update.UpdatedDescription = description;
-                return this;
-            }
-
-            public Builder WithUpdatedPlayedTime(TimeSpan playedTime)
-            {
-                _update.UpdatedPlayedTime = playedTime;
-                return this;
-            }
-
-            public SavedGameMetadataUpdate Build() { return _update; }
+            public Builder WithUpdatedDescription(string description) { return this; }
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { return this; }
+            public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
         }
     }
 
@@ -170,19 +151,16 @@ namespace GooglePlayGames
             public Achievement(string id, double percent)
             {
                 this.id = id;
-                percentCompleted = percent;
+                completed = percent >= 100.0;
             }
 
             public string id { get; private set; }
-            public double percentCompleted { get; private set; }
-            public bool completed { get { return percentCompleted >= 100.0; } }
+            public bool completed { get; private set; }
         }
 
         class Metadata : ISavedGameMetadata
         {
             public string Filename { get; set; }
-            public string Description { get; set; }
-            public TimeSpan TotalTimePlayed { get; set; }
         }
 
         class SavedGameClient : ISavedGameClient
@@ -216,8 +194,6 @@ namespace GooglePlayGames
                 Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
             {
                 var game = (Metadata)metadata;
-                game.Description = updateForMetadata.UpdatedDescription ?? game.Description;
-                game.TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? game.TotalTimePlayed;
                 SavedGames[game.Filename] = (byte[])updatedBinaryData.Clone();
                 Print("saved game " + game.Filename + " committed, " + updatedBinaryData.Length + " bytes");
                 callback(SavedGameRequestStatus.Success, game);
@@ -226,7 +202,7 @@ namespace GooglePlayGames
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
             {
                 byte[] data;
-                completedCallback(SavedGameRequestStatus.Success, SavedGames.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0]);
+                completedCallback(SavedGameRequestStatus.Success, SavedGames.TryGetValue(((Metadata)metadata).Filename, out data) ? (byte[])data.Clone() : new byte[0]);
             }
         }
     }

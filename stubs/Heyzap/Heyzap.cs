@@ -23,16 +23,12 @@ namespace Heyzap
         public static void ShowMediationTestSuite() { Console.WriteLine("Heyzap: mediation test suite shown"); }
     }
 
-    public class HZShowOptions
-    {
-        public string Tag = "default";
-    }
+    public class HZShowOptions { }
 
     public class HZIncentivizedShowOptions : HZShowOptions { }
 
     public class HZBannerShowOptions
     {
-        public const string POSITION_TOP = "top";
         public const string POSITION_BOTTOM = "bottom";
         public string Position = POSITION_BOTTOM;
     }
@@ -65,9 +61,9 @@ namespace Heyzap
             Report("available", "default");
         }
 
-        internal void Show(HZShowOptions options)
+        internal void Show()
         {
-            string tag = (options ?? new HZShowOptions()).Tag;
+            const string tag = "default";
             if (!_available)
             {
                 Report("failed", tag);
@@ -111,14 +107,14 @@ namespace Heyzap
         internal static readonly AdUnit Unit = new AdUnit("interstitial", false);
         public static void SetDisplayListener(AdDisplayListener listener) { Unit.listener = listener; }
         public static bool IsAvailable() { return Unit.Available; }
-        public static void Show() { Unit.Show(null); }
+        public static void Show() { Unit.Show(); }
     }
 
     public static class HZVideoAd
     {
         internal static readonly AdUnit Unit = new AdUnit("video", false);
         public static bool IsAvailable() { return Unit.Available; }
-        public static void ShowWithOptions(HZShowOptions options) { Unit.Show(options); }
+        public static void ShowWithOptions(HZShowOptions options) { Unit.Show(); }
     }
 
     public static class HZIncentivizedAd
@@ -127,8 +123,8 @@ namespace Heyzap
         public static void SetDisplayListener(AdDisplayListener listener) { Unit.listener = listener; }
         public static void Fetch() { Unit.Fetch(); }
         public static bool IsAvailable() { return Unit.Available; }
-        public static void Show() { Unit.Show(null); }
-        public static void ShowWithOptions(HZIncentivizedShowOptions options) { Unit.Show(options); }
+        public static void Show() { Unit.Show(); }
+        public static void ShowWithOptions(HZIncentivizedShowOptions options) { Unit.Show(); }
     }
 
     public static class HZBannerAd

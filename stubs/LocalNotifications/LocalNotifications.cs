@@ -4,18 +4,12 @@ using System.Collections.Generic;
 
 public static class LocalNotifications
 {
-    public class Notification
-    {
-        public string title, text;
-        public DateTime fireTime;
-    }
-
-    /// <summary>Scheduled notifications by id; scheduling an id again replaces it.</summary>
-    public static readonly Dictionary<int, Notification> Scheduled = new Dictionary<int, Notification>();
+    /// <summary>Scheduled notifications (title and text) by id; scheduling an id again replaces it.</summary>
+    static readonly Dictionary<int, string> Scheduled = new Dictionary<int, string>();
 
     public static void Schedule(int id, string title, string text, int delaySeconds)
     {
-        Scheduled[id] = new Notification { title = title, text = text, fireTime = DateTime.UtcNow.AddSeconds(delaySeconds) };
+        Scheduled[id] = title + " - " + text;
         Console.WriteLine("Notification scheduled in " + delaySeconds + " s: " + title + " - " + text);
     }
 

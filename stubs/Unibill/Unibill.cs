@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using unibill.Dummy;
 
-public enum UnibillState { SUCCESS, CRITICAL_ERROR }
+public enum UnibillState { SUCCESS }
 
 public enum PurchaseType { Consumable, NonConsumable }
 

@@ -85,19 +85,21 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records the triggers and bools it is given.</summary>
+    /// <summary>
+    /// Records the last trigger. Its clip plays when it is enabled, and the clip's events (seconds in, method
+    /// name), which the host sets, call that method on the object's scripts.
+    /// </summary>
     public class Animator : Behaviour
     {
         public string lastTrigger;
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        public List<(float time, string method)> events = new List<(float time, string method)>();
         public void SetTrigger(string name) { lastTrigger = name; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value) { }
     }
 
     public class Animation : Behaviour
     {
-        public int plays;
-        public bool Play() { plays++; return true; }
+        public bool Play() { return true; }
     }
 
     public class ParticleSystem : Component
@@ -113,7 +115,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public bool interactable = true;
-        public float alpha = 1f;
     }
 
     /// <summary>Screen conversions for an orthographic view looking down +z.</summary>
@@ -182,11 +183,9 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public Vector2 velocity;
-        public float angularVelocity;
-        public float mass = 1f;
-        public float gravityScale = 1f;
         [NonSerialized] private Vector2 _force;
         [NonSerialized] private float _torque;
+        [NonSerialized] private float _spin;
 
         public void AddForce(Vector2 force) { _force += force; }
         public void AddTorque(float torque) { _torque += torque; }
@@ -198,10 +197,10 @@ namespace UnityEngine
                 {
                     if (!body.isKinematic)
                     {
-                        body.velocity += (new Vector2(0f, -9.81f * body.gravityScale) + body._force / body.mass) * dt;
-                        body.angularVelocity += body._torque / body.mass * dt;
+                        body.velocity += (new Vector2(0f, -9.81f) + body._force) * dt;
+                        body._spin += body._torque * dt;
                         body.transform.position += (Vector3)(body.velocity * dt);
-                        body.transform.Rotate(0f, 0f, body.angularVelocity * dt);
+                        body.transform.Rotate(0f, 0f, body._spin * dt);
                     }
                     body._force = Vector2.zero;
                     body._torque = 0f;

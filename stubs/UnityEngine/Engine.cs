@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>Game time of one frame; FixedUpdate runs every Time.fixedDeltaTime.</summary>
-        public const float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
 
         internal static readonly List<GameObject> Live = new List<GameObject>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly List<GameObject> _waking = new List<GameObject>();
         private static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
+        private static readonly List<(Animator animator, float at, string method)> _clipEvents = new List<(Animator, float, string)>();
         private static int _deferring;
         private static int _pendingLevel = -1;
         private static float _fixedTime;
@@ -142,7 +143,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to every active and enabled script.</summary>
-        public static void Each(string name, params object[] args)
+        static void Each(string name, params object[] args)
         {
             foreach (MonoBehaviour mb in LiveScripts())
                 if (mb.live) Call(mb, name, args);
@@ -166,11 +167,13 @@ namespace UnityEngine
             {
                 c.live = true;
                 Call(c, "OnEnable");
+                if (c is Animator animator) _clipEvents.AddRange(animator.events.Select(e => (animator, Time.time + e.time, e.method)));
             }
             else if (!want && c.live)
             {
                 c.live = false;
                 Call(c, "OnDisable");
+                _clipEvents.RemoveAll(e => e.animator == c);
             }
             if (!active && c is MonoBehaviour mb) StopCoroutines(co => co.owner == mb);
         }
@@ -305,6 +308,7 @@ namespace UnityEngine
             {
                 c.live = false;
                 Call(c, "OnDisable");
+                _clipEvents.RemoveAll(e => e.animator == c);
             }
             if (c.awoken) Call(c, "OnDestroy");
             c.destroyed = true;
@@ -317,7 +321,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ", which is inactive: nothing runs");
                 return null;
             }
             var co = new Coroutine { owner = owner, routine = routine };
@@ -382,6 +386,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An animator's clip events that are due call their method on the scripts of its object.</summary>
+        static void FireClipEvents()
+        {
+            foreach (var e in _clipEvents.Where(e => e.at <= Time.time + 1E-05f).ToList())
+            {
+                _clipEvents.Remove(e);
+                foreach (Component c in e.animator.go.components.ToList()) Call(c, e.method);
+            }
+        }
+
         // ---------------------------------------------------------------- frames and input
 
         /// <summary>Runs one frame: Start, FixedUpdate and physics, Update, coroutines, OnGUI, then destroys and loads.</summary>
@@ -403,6 +417,7 @@ namespace UnityEngine
             StartPending();
             Each("Update");
             ResumeCoroutines(false);
+            FireClipEvents();
             Each("OnGUI");
             _guiLabel = null;
             foreach (var d in _destroyQueue.Where(d => d.Value <= Time.time + 1E-05f).ToList())

@@ -187,7 +187,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
-        public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value.Normalised(); } }
+        Quaternion localRotation { get { return _localRotation; } set { _localRotation = value.Normalised(); } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
         public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
@@ -244,7 +244,7 @@ namespace UnityEngine
             return _parent is null ? q : _parent.TransformPoint(q);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = (_parent is null ? p : _parent.InverseTransformPoint(p)) - _localPosition;
             q = Quaternion.Inverse(_localRotation) * q;

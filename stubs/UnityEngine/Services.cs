@@ -11,9 +11,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
     }
 
     public enum KeyCode { None, Space, Escape, A, B }
@@ -42,7 +42,7 @@ namespace UnityEngine
         public static int height { get { return 1080; } }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -124,7 +124,7 @@ namespace UnityEngine
             return Data.ints.ContainsKey(key) || _store.floats.ContainsKey(key) || _store.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
+        static void DeleteKey(string key)
         {
             Data.ints.Remove(key);
             _store.floats.Remove(key);
@@ -151,7 +151,7 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        internal static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
     /// <summary>Seeded like Unity's: the same seed gives the same sequence.</summary>
@@ -191,8 +191,7 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Vector3 lastSphere;
-        public static void DrawSphere(Vector3 center, float radius) { lastSphere = center; }
+        public static void DrawSphere(Vector3 center, float radius) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -13,13 +13,11 @@ public class ISN_Result
 
 public class iCloudData
 {
-    public iCloudData(string key, byte[] bytes)
+    public iCloudData(byte[] bytes)
     {
-        this.key = key;
         bytesValue = bytes;
     }
 
-    public string key { get; private set; }
     public byte[] bytesValue { get; private set; }
     public bool IsEmpty { get { return bytesValue == null || bytesValue.Length == 0; } }
 }
@@ -61,8 +59,9 @@ public class iCloudManager : MonoBehaviour
 
     public void requestDataForKey(string key)
     {
+        // A copy, as the device hands out what it read: the game unscrambles the bytes in place.
         byte[] bytes;
         Data.TryGetValue(key, out bytes);
-        StartCoroutine(NextFrame(() => OnCloudDataReceivedAction(new iCloudData(key, bytes))));
+        StartCoroutine(NextFrame(() => OnCloudDataReceivedAction(new iCloudData(bytes == null ? null : (byte[])bytes.Clone()))));
     }
 }

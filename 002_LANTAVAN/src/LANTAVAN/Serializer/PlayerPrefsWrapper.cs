@@ -22,8 +22,7 @@ namespace LANTAVAN.Serializer
 
         public void WriteToDisk( byte[] file, string fileName, string customPath = "" )
         {
-            // Bytes are kept as their UTF-8 decoded string, and reading converts them back with
-            // UTF-8.
+            // Bytes are kept as a Base64 string, and reading converts them back.
             PlayerPrefs.SetString( fileName, StringFromBytes( file ) );
         }
 
@@ -61,13 +60,13 @@ namespace LANTAVAN.Serializer
 
         private byte[] ByteFromString( string input )
         {
-            return Encoding.UTF8.GetBytes( input );
+            return Convert.FromBase64String( input );
         }
 
 
         private string StringFromBytes( byte[] bytes )
         {
-            return Encoding.UTF8.GetString( bytes );
+            return Convert.ToBase64String( bytes );
         }
     }
 }
