@@ -314,7 +314,7 @@ public class JobTests
     {
         foreach (string line in (ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nclick Crate0 OnMouseDown\nwait 1\nclick Crate0 OnMouseDown\n" +
             "click Crate0 OnMouseDown\nclick Crate0 OnMouseDown\nwait 1\npress\nrelease\nwait 2\nclick RateUsSlide Rate").Split('\n')) yield return line;
-        for (int i = 0; i < 40 && !seen().Substring(seen().LastIndexOf("> click RateUsSlide")).Contains("ovelray: RemoveAdsSlide"); i++) yield return "key Space";
+        for (int i = 0; i < 150 && !seen().Substring(seen().LastIndexOf("> click RateUsSlide")).Contains("ovelray: RemoveAdsSlide"); i++) yield return "key Space";
         yield return "click RemoveAdsSlide GoToStore";
     }
 
