@@ -4,12 +4,12 @@ using System.Collections.Generic;
 
 public static class LocalNotifications
 {
-    /// <summary>Scheduled notifications (title and text) by id; scheduling an id again replaces it.</summary>
-    static readonly Dictionary<int, string> Scheduled = new Dictionary<int, string>();
+    /// <summary>The ids scheduled; scheduling an id again replaces it.</summary>
+    static readonly HashSet<int> Scheduled = new HashSet<int>();
 
     public static void Schedule(int id, string title, string text, int delaySeconds)
     {
-        Scheduled[id] = title + " - " + text;
+        Scheduled.Add(id);
         Console.WriteLine("Notification scheduled in " + delaySeconds + " s: " + title + " - " + text);
     }
 

@@ -16,7 +16,7 @@ namespace UnityEngine
         public static float timeScale { get; } = 1f;
     }
 
-    public enum KeyCode { None, Space, Escape, A, B }
+    public enum KeyCode { Space, Escape, A, B }
 
     public static class Input
     {
