@@ -19,7 +19,7 @@ public class EndScreen : UIState
         score.text = ScoreKeeper.Score.ToString();
         highScore.text = "TOP " + ScoreKeeper.Highscore;
 
-        AudioManager.PlaySound(SoundFX.GameOver, 1f);
+        AudioManager.PlaySound(State == global::State.Highscore ? SoundFX.Highscore : SoundFX.GameOver, 1f);
     }
 
     public override void Enter(Action callback = null)

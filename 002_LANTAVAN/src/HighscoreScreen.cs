@@ -8,13 +8,4 @@ public class HighscoreScreen : EndScreen
     {
         get { return global::State.Highscore; }
     }
-
-    // Hides EndScreen.OnEnable, as a message of the same name does, so only the new-best sound plays.
-    private void OnEnable()
-    {
-        score.text = ScoreKeeper.Score.ToString();
-        highScore.text = "TOP " + ScoreKeeper.Highscore;
-
-        AudioManager.PlaySound(SoundFX.Highscore, 1f);
-    }
 }

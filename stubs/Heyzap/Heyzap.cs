@@ -48,39 +48,39 @@ namespace Heyzap
 
         internal bool Available { get { return _available; } }
 
-        void Report(string state, string tag)
+        /// <summary>Every ad has the default tag: no caller sets one.</summary>
+        void Report(string state)
         {
             Console.WriteLine("Heyzap: " + _kind + " " + state);
-            if (listener != null) listener(state, tag);
+            if (listener != null) listener(state, "default");
         }
 
         internal void Fetch()
         {
             if (_available) return;
             _available = true;
-            Report("available", "default");
+            Report("available");
         }
 
         internal void Show()
         {
-            const string tag = "default";
             if (!_available)
             {
-                Report("failed", tag);
+                Report("failed");
                 return;
             }
             _available = false;
-            Report("show", tag);
-            Report("audio_starting", tag);
-            AdPlayer.Play(Finish(tag));
+            Report("show");
+            Report("audio_starting");
+            AdPlayer.Play(Finish());
         }
 
-        IEnumerator Finish(string tag)
+        IEnumerator Finish()
         {
             yield return new WaitForSeconds(AdPlayer.Length);
-            if (_incentivised) Report("incentivized_result_complete", tag);
-            Report("audio_finished", tag);
-            Report("hide", tag);
+            if (_incentivised) Report("incentivized_result_complete");
+            Report("audio_finished");
+            Report("hide");
             if (!_incentivised) Fetch();
         }
     }
