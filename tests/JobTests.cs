@@ -170,20 +170,27 @@ public class JobTests
         Assert.Contains("Animator(Release)", output);
         Assert.Contains("Progression:Tutorial:Completed Tutorial", output);
         Assert.Contains("Score: 1", output);
+
+        string paused = Harness.Play(Harness.NewDataFolder(), ToMenu +
+            "click MainMenu Play\nwait 3\nclick InGameUI Pause\nwait 1\nclick Pause Play\nwait 2\nshow TutorialHand(Clone)(Clone)\n");
+        Assert.Contains("No object TutorialHand(Clone)(Clone)", paused);
+        Assert.DoesNotContain("Tutorial Plays", paused);
     }
 
     [Fact]
     public void J08_PauseResumesGoesHomeAndToSettings()
     {
+        System.Func<string, System.Type> game = null;
         string output = Harness.Play(Harness.Returning(), ToMenu + "click MainMenu Play\nwait 3\n" +
             "click InGameUI Pause\nwait 1\nshow\nclick Pause Play\nwait 2\nshow\n" +
             "pause\nwait 1\nshow\nclick Pause Settings\nwait 1\nshow\nclick Options Back\nwait 1\nshow\n" +
-            "click Pause Home\nwait 3\nshow\n");
+            "click Pause Home\nwait 3\nshow\nclick MainMenu Play\nwait 3\nclick PausePopup Enter\nwait 1\nkey Escape\nwait 1\n", null, types => game = types);
         Assert.Equal(3, Count(output, "Entering state: Pause"));
         Assert.Contains("Text Pause/Top: TOP 0", output);
         Assert.Contains("Entering state: Options", output);
-        Assert.Equal(2, Count(output, "Entering state: InGame"));
+        Assert.Equal(3, Count(output, "Entering state: InGame"));
         Assert.EndsWith("Entering state: Home", output.Substring(0, output.LastIndexOf("> show")).Trim());
+        Assert.Equal(false, game("TimeKeeper").GetProperty("Paused").GetValue(null));
     }
 
     [Fact]
@@ -228,10 +235,11 @@ public class JobTests
     public void J11_TheGiftWaitingOnReturnIsCollectedAndARemindersOfferFollows()
     {
         string data = Harness.Returning(user => { user.freeGiftIndex = 1; user.savedTimes["NextGift"] = Minutes(-10); });
-        string output = Harness.Play(data, ToMenu + "show\nclick FreeGiftPopup Collect\nwait 1\nclick Present OnMouseDown\nwait 3\n" +
+        string output = Harness.Play(data, ToMenu + "show\nclick FreeGiftPopup Collect\nwait 1\nclick Present OnMouseDown\nwait 3\nkey Space\nwait 2\nshow\n" +
             "press\nrelease\nwait 1\nshow\nclick RemindersPopup Yes\nwait 2\nshow\n" + LoseAGame + "show\n");
         Assert.Contains("Popups: FreeGiftPopup", output);
         Assert.Contains("Coins: 500", output);
+        Assert.DoesNotContain("Coins: 515", output);
         Assert.Contains("Popups: RemindersPopup", output);
         Assert.Contains("Notification scheduled in 35", output);
         Assert.Contains("Entering state: Home", output.Substring(output.IndexOf("Reminders:PopupShown")));
@@ -324,7 +332,7 @@ public class JobTests
         string output = Harness.Play(Harness.Returning(user => user.hammersOwned.Add(1)), ToMenu + "click MainMenu HammerStore\nwait 4\nshow\n" +
             "press 1400 500\nrelease 1150 500\nwait 2\nshow\npress\nwait 1.5\nrelease\nwait 0.2\nshow LightBall\n" +
             "press 1400 500\nrelease 1150 500\nwait 2\nshow\nclick HammerSelect Buy\nwait 0.5\nshow\n" +
-            "press 1150 500\nrelease 1400 500\nwait 2\nclick HammerStore Play\nwait 3\nshow Hammer\n");
+            "press 1150 500\nrelease 1400 500\nwait 2\nclick HammerStore Play\nwait 3\nshow Hammer\nshow AnchorHammer\n");
         Assert.Contains("Text HammerStore/Place: 1/12", output);
         Assert.Contains("Text HammerStore/Place: 2/12", output);
         Assert.Contains("LightBall(Clone)  position", output);
@@ -333,6 +341,7 @@ public class JobTests
         Assert.Contains("Popups: PurchaseFailed", output);
         Assert.Contains("Entering state: InGame", output);
         Assert.Contains("  MalletHammer(Clone)", output);
+        Assert.Contains("No object AnchorHammer", output);
     }
 
     [Fact]
@@ -511,7 +520,7 @@ public class JobTests
         Assert.Contains("LineRenderer(80 points)", demo);
 
         string data = Harness.NewDataFolder();
-        string loaded = Harness.Play(data, "wait 5\nshow\nshow KeptOnLoad\nshow Glow\nshow Castle/Keep\n", "LoadGame");
+        string loaded = Harness.Play(data, "wait 6\nshow\nshow KeptOnLoad\nshow Glow\nshow Castle/Keep\n", "LoadGame");
         Assert.Contains("ServerAssistant - CreateUser()", loaded);
         Assert.Contains("Scene: Game  State: Home", loaded);
         Assert.Contains("KeptOnLoad  position", loaded);

@@ -126,6 +126,19 @@ public class RuleTests
     }
 
     [Fact]
+    public void TheCloudSaveAnswersWhenItCannotOpenTheSave()
+    {
+        Player();
+        var cloud = new GooglePlaySaveWrapper();
+        ServerResult saved = null;
+        ServerResult<byte[]> loaded = null;
+        cloud.Save("serverUserData", new byte[] { 1 }, r => saved = r);
+        cloud.Load("serverUserData", r => loaded = r);
+        Assert.False(saved.isSuccessful);
+        Assert.False(loaded.isSuccessful);
+    }
+
+    [Fact]
     public void MergeKeepsTheBestOfBothPlayers()
     {
         User local = Player(u => { u.highScore = 10; u.currency = 5; u.bombs = 3; u.freeGiftIndex = 1; u.questIndex = 1; u.hammersOwned.Add(2); });
@@ -214,7 +227,7 @@ public class RuleTests
 
     [Theory]
     [InlineData(95, "1H 35M")]
-    [InlineData(44, "44M")]
+    [InlineData(44.6, "44M")]
     [InlineData(0.5, "30S")]
     public void TimesShowInTheirLargestUnit(double minutes, string shown)
     {

@@ -60,7 +60,7 @@ public class Cam3D : MonoBehaviour
         if (zoomedIn == zoomIn)
             return;
 
-        // zoomedIn flips only when the coroutine ends. A second call during the 0.5 s animation
+        // zoomedIn is set only when the coroutine ends. A second call during the 0.5 s animation
         // starts another coroutine.
         StartCoroutine(ZoomCam(zoomIn));
     }
@@ -91,7 +91,7 @@ public class Cam3D : MonoBehaviour
             yield return null;
         }
 
-        zoomedIn = !zoomedIn;
+        zoomedIn = zoomIn;
     }
 
 

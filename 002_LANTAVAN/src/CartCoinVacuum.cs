@@ -14,6 +14,7 @@ public class CartCoinVacuum : MonoBehaviour
     private int amount = 10;
     public float spawnRadius = 1;
     private Rigidbody2D[] rBodies;
+    private Coroutine[] vacuums;
     public AnimationCurve vacuum;
     public AnimationCurve curve;
     public RectTransform coinTarget;
@@ -31,6 +32,7 @@ public class CartCoinVacuum : MonoBehaviour
         // The pool is built once. Each Spawn reuses all `amount` coins.
         coins = new Transform[amount];
         rBodies = new Rigidbody2D[amount];
+        vacuums = new Coroutine[amount];
         for (int i = 0; i < amount; i++)
         {
             GameObject spawn = (GameObject)GameObject.Instantiate(coin);
@@ -79,7 +81,9 @@ public class CartCoinVacuum : MonoBehaviour
             rBodies[i].AddForce(force * 400f);
             // Each coin spends 0.7 to 0.9 s under physics before it is pulled in, so the coins
             // arrive staggered.
-            StartCoroutine(Vacuum(rBodies[i], coins[i], UnityEngine.Random.Range(0.7f, 0.9f)));
+            // A coin still flying from the last burst stops that flight first.
+            if (vacuums[i] != null) StopCoroutine(vacuums[i]);
+            vacuums[i] = StartCoroutine(Vacuum(rBodies[i], coins[i], UnityEngine.Random.Range(0.7f, 0.9f)));
         }
 
         StartCoroutine(CreditCoins());

@@ -28,11 +28,13 @@ public class CoinRain : MonoBehaviour
     // per-frame updates ==================================
     void Update()
     {
+#if UNITY_EDITOR
         if ( Input.GetKeyDown( KeyCode.Space ) )
         {
-            // Any build responds to Space by spawning a burst that credits 15 coins.
+            // Only the editor responds to Space by spawning a burst that credits 15 coins.
             Spawn( 15 );
         }
+#endif
     }
 
     // spawn coins via burst =============================

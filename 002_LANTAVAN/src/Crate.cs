@@ -29,10 +29,11 @@ public class Crate : MonoBehaviour {
     public bool Locked { get; set; }
     void OnEnable()
     {
-        // Each enable relocks the crate and resets taps and damage, so it can be reused.
+        // Each enable relocks the crate, resets taps and damage and turns the collider back on, so it can be reused.
         Locked = true;
         taps = 0;
         damageState = -1;
+        GetComponent<Collider>().enabled = true;
         Debug.Log("looked: " + Locked);
         StartCoroutine(Shake());
     }

@@ -10,7 +10,7 @@ public static class Formating{
         {
             return string.Format("{0}H {1}M",hours,time.Minutes);
         }
-        int mins = Mathf.RoundToInt((float)time.TotalMinutes);
+        int mins = (int)time.TotalMinutes;
         if(mins > 0)
         {
             return string.Format("{0}M",mins);

@@ -121,6 +121,7 @@ public class GameService
     {
         if (!Social.localUser.authenticated)
         {
+            if (callback != null) callback(false);
             return;
         }
 
@@ -130,6 +131,7 @@ public class GameService
             {
                 Debug.Log("Reported progress on achievement " + id);
             }
+            if (callback != null) callback(success);
         });
     }
 

@@ -162,7 +162,7 @@ public class HammerSelect : MonoBehaviour
             if (_sliding)
             {
                 //constrict possible distance if we're the first or last hammer
-                if (index - distance < 0 || focused - distance > hammers.Length - 1)
+                if (index - distance < 0 || index - distance > hammers.Length - 1)
                 {
                     //on first hammer, distance input is positive
                     //on last hammer, distance is negative
@@ -219,7 +219,7 @@ public class HammerSelect : MonoBehaviour
             index = focused;
             PositionElements();
 
-            if (Mathf.Abs(_inertia) < 0.01f)
+            if (_inertia == 0)
             {
                 FocusHammer();
             }
@@ -344,6 +344,7 @@ public class HammerSelect : MonoBehaviour
         }
 
         _lockSwipe = false;
+        DestroyHammers();
 
         if(callback != null)
             callback();

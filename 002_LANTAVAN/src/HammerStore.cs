@@ -38,6 +38,7 @@ public class HammerStore : UIState
         removeAdTxt.gameObject.SetActive(LANTAVAN.Server.UserAssistant.LocalUser.showAds);
 
         ShowExitPopup = false;
+        onExit = null;
 
         base.Enter(callback);
     }

@@ -34,12 +34,18 @@ public class HeyzapTest : MonoBehaviour
             {
                 Heyzap.HZVideoAd.ShowWithOptions(new Heyzap.HZShowOptions());
             }
+            else
+            {
+                Heyzap.HZVideoAd.Fetch();
+            }
 		}  
 		if (GUI.Button(new Rect(Screen.width * 0.1f, Screen.height * 0.5f, Screen.width * 0.8f, Screen.height * 0.08f), "VideoIncentivised: " +(Heyzap.HZIncentivizedAd.IsAvailable()?"Show":"Fetch")))
 		{
-			// Show is called whether or not a video is available; the label only reports the
-			// state.
-			Heyzap.HZIncentivizedAd.ShowWithOptions(new Heyzap.HZIncentivizedShowOptions());
+			// Shows the video when one is available and fetches one otherwise, as the label says.
+			if (Heyzap.HZIncentivizedAd.IsAvailable())
+				Heyzap.HZIncentivizedAd.ShowWithOptions(new Heyzap.HZIncentivizedShowOptions());
+			else
+				Heyzap.HZIncentivizedAd.Fetch();
 		}
 	}
 } 

@@ -165,7 +165,7 @@ public class OverlayVendor : MonoBehaviour
             {
 
                 int amount = _Overlays[i].GetRowAmount();
-                if (rows - amount > 0)
+                if (rows - amount >= 0)
                 {
                     currentOverlays.Add(i);
                     rows -= amount;

@@ -4,7 +4,7 @@ public class PausePopup : Popup
 {
     void OnEnable()
     {
-        // Pausing happens on enable, and both Play and Home clear Paused.
+        // Pausing happens on enable, and Play, Home and the back key clear Paused.
         TimeKeeper.Paused = true;
         ScreenOverlay.Display(true, 0.25f);
     }
@@ -12,6 +12,7 @@ public class PausePopup : Popup
     protected override void Escape()
     {
         ScreenOverlay.Display(false,0.5f);
+        TimeKeeper.Paused = false;
         base.Escape();
     }
 

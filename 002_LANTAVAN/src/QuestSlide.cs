@@ -23,10 +23,16 @@ public class QuestSlide : MonoBehaviour {
 
     //  Yellow Color!!!
     private Color yellowText = new Color(1f, 0.85f, 0.24f, 1f);
+    private Color plainText;
     
     //  Variables for analytics
     private int _timesShown;
     private bool _sentAnalytics;
+
+    void Awake()
+    {
+        plainText = singleText.color;
+    }
 
     //  Updating the slide each time it's shown.
     void OnEnable()
@@ -70,8 +76,6 @@ public class QuestSlide : MonoBehaviour {
             SetButtonState(false);
             Analytics.Event("Slides:Quest:QuestNotAvailable");
         }
-
-        _sentAnalytics = true;
     }
 
     //  All the work to do with showing the message and in either one or two lines.
@@ -85,20 +89,14 @@ public class QuestSlide : MonoBehaviour {
         if (isSingle)
         {
             singleText.text = message[0];
-
-            if (isYellow)
-                singleText.color = yellowText;
+            singleText.color = isYellow ? yellowText : plainText;
         }
         else
         {
             multiText1.text = message[0];
             multiText2.text = message[1];
-
-            if (isYellow)
-            {
-                multiText1.color = yellowText;
-                multiText2.color = yellowText;
-            }
+            multiText1.color = isYellow ? yellowText : plainText;
+            multiText2.color = isYellow ? yellowText : plainText;
         }
     }
 
@@ -125,6 +123,7 @@ public class QuestSlide : MonoBehaviour {
             Analytics.Event(string.Format("Slides:Quest:Collected(Occurance {0})", _timesShown) );
 
         QuestAssistant.SelectNextQuest();
+        _sentAnalytics = false;
         AudioManager.PlaySound(SoundFX.Button);
     }
 }

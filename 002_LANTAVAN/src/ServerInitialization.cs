@@ -47,7 +47,7 @@ public class ServerInitialization : MonoBehaviour
 			LANTAVAN.Server.ServerAssistant.Login(() =>
 			{
 				// Just wait for our buffer time, pending there is any.
-				float waitTime = Mathf.Clamp((float)(_bufferTime - DateTime.UtcNow).Seconds, 0f, _BUFFER_OFFSET);
+				float waitTime = Mathf.Clamp((float)(_bufferTime - DateTime.UtcNow).TotalSeconds, 0f, _BUFFER_OFFSET);
 
 				StartCoroutine(WaitThenLoad(waitTime));
 			});

@@ -27,10 +27,10 @@ public class Slope : MonoBehaviour
         const int resolution = 100;
         float[] distances = new float[resolution];
         float total = 0f;
-        _lastPos = path.GetPoint(0f);
+        _lastPos = GetOffsetPos(0f, radius);
         for (int i = 0; i < distances.Length; i++)
         {
-            Vector3 pos = GetOffsetPos(i / (float)resolution, radius);
+            Vector3 pos = GetOffsetPos(i / (float)(resolution - 1), radius);
             float distance = Vector3.Distance(_lastPos, pos);
             total += distance;
             distances[i] = total;
@@ -40,7 +40,7 @@ public class Slope : MonoBehaviour
         Vector2[] keyframes = new Vector2[resolution];
         for (int i = 0; i < keyframes.Length; i++)
         {
-            keyframes[i] = new Vector2(i / (float)resolution, distances[i] / total);
+            keyframes[i] = new Vector2(i / (float)(resolution - 1), distances[i] / total);
         }
         Keyframe[] frames = new Keyframe[resolution];
 

@@ -33,14 +33,15 @@ public class TutorialHandler : MonoBehaviour
 
     private void StartTute(State state)
     {
-        if (state == State.InGame && !Settings.CompletedTutorial)
+        // handAnim is set as a run starts, so entering InGame again mid-tutorial (after a pause)
+        // starts no second run.
+        if (state == State.InGame && !Settings.CompletedTutorial && handAnim == null)
             StartCoroutine(Tutorial());
     }
 
     IEnumerator Tutorial()
     {
-        // Hand now holds the spawned instance instead of the prefab, so a second run clones that
-        // instance.
+        // Hand now holds the spawned instance instead of the prefab; only one run starts.
         Hand = Instantiate(Hand, new Vector3(0, -2, 0), Hand.transform.rotation) as GameObject;
         handAnim = Hand.GetComponent<Animator>();
         int tutes = 0;

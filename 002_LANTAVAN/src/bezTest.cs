@@ -10,7 +10,7 @@ public class bezTest : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        // Samples the spline 80 times. lengths[i] is the length walked up to t = i/80.
+        // Samples the spline 80 times. lengths[i] is the length walked up to t = i/79.
         var dist = 80f;
         var lengths = new float[(int)dist];
         float length = 0;
@@ -18,7 +18,7 @@ public class bezTest : MonoBehaviour {
 
         for (int i = 0; i < lengths.Length; i++)
         {
-            var pos = spline.GetPoint(i / dist);
+            var pos = spline.GetPoint(i / (dist - 1));
 
             var dDist = Vector3.Distance(_lastPos, pos);
             length += dDist;
@@ -35,7 +35,7 @@ public class bezTest : MonoBehaviour {
 
         for (int i = 0; i < results.Length; i++)
         {
-            results[i] = new Vector2(i / dist, lengths[i] / length);
+            results[i] = new Vector2(i / (dist - 1), lengths[i] / length);
         }
 
         var frames = new Keyframe[(int)dist];

@@ -113,6 +113,7 @@ namespace Heyzap
     public static class HZVideoAd
     {
         internal static readonly AdUnit Unit = new AdUnit("video", false);
+        public static void Fetch() { Unit.Fetch(); }
         public static bool IsAvailable() { return Unit.Available; }
         public static void ShowWithOptions(HZShowOptions options) { Unit.Show(); }
     }

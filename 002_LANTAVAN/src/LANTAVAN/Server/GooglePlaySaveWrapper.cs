@@ -71,6 +71,7 @@ namespace LANTAVAN.Server
 				else
 				{
 					Debug.LogWarning("GooglePlaySaveWrapper - Save() : Failed to open saved game, aborting write");
+					callback(new ServerResult { isSuccessful = false, error = result.error });
 				}
 			});
 		}
@@ -157,6 +158,7 @@ namespace LANTAVAN.Server
 				else
 				{
 					Debug.LogWarning("GooglePlaySaveWrapper - Load() : Failed to open saved game, aborting write");
+					callback(new ServerResult<byte[]> { isSuccessful = false, error = result.error });
 				}
 			});
 		}
