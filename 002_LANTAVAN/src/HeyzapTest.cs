@@ -43,9 +43,13 @@ public class HeyzapTest : MonoBehaviour
 		{
 			// Shows the video when one is available and fetches one otherwise, as the label says.
 			if (Heyzap.HZIncentivizedAd.IsAvailable())
+			{
 				Heyzap.HZIncentivizedAd.ShowWithOptions(new Heyzap.HZIncentivizedShowOptions());
+			}
 			else
+			{
 				Heyzap.HZIncentivizedAd.Fetch();
+			}
 		}
 	}
 } 

@@ -82,6 +82,7 @@ public class QuestSlide : MonoBehaviour {
     void SetMessage(List<string> message, bool isYellow)
     {
         bool isSingle = (message.Count == 1);
+        Color color = isYellow ? yellowText : plainText;
 
         singleLine.SetActive(isSingle);
         multiLine.SetActive(!isSingle);
@@ -89,14 +90,14 @@ public class QuestSlide : MonoBehaviour {
         if (isSingle)
         {
             singleText.text = message[0];
-            singleText.color = isYellow ? yellowText : plainText;
+            singleText.color = color;
         }
         else
         {
             multiText1.text = message[0];
             multiText2.text = message[1];
-            multiText1.color = isYellow ? yellowText : plainText;
-            multiText2.color = isYellow ? yellowText : plainText;
+            multiText1.color = color;
+            multiText2.color = color;
         }
     }
 
