@@ -145,13 +145,13 @@ public class Ball : RollableObject {
 		case BallType.Light:
 			// Heavier types land louder and lower, with volume scaling by fall speed, e.g. a heavy
 			// ball at 0.5 plays at 1.5 before the effects setting.
-			AudioManager.PlaySound(SoundFX.BallLand, 0.8f * (float)fallspeed, 2.5f, false);
+			AudioManager.PlaySound(SoundFX.BallLand, 0.8f * fallspeed, 2.5f, false);
 			break;
 		case BallType.Medium:
-			AudioManager.PlaySound(SoundFX.BallLand, 1.5f * (float)fallspeed, 1.2f, false);
+			AudioManager.PlaySound(SoundFX.BallLand, 1.5f * fallspeed, 1.2f, false);
 			break;
 		case BallType.Heavy:
-			AudioManager.PlaySound(SoundFX.BallLand, 3f * (float)fallspeed, 0.75f, false);
+			AudioManager.PlaySound(SoundFX.BallLand, 3f * fallspeed, 0.75f, false);
 			break;
 		}
 	}

@@ -15,7 +15,7 @@ public class BuyButtonPositioner : MonoBehaviour {
 		_tform = GetComponent<RectTransform>();
 		// Width is scaled against a 1920x1080 (16:9) reference, e.g. a 2:1 screen gives ratio
 		// 0.889 and width 2160.
-		float ratio = (16.0f / 9f) / ((float)Screen.width / (float)Screen.height);
+		float ratio = (16.0f / 9f) / ((float)Screen.width / Screen.height);
 		_width = 1920 / ratio;
 		_height = 1080;
 	}

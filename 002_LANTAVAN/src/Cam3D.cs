@@ -19,7 +19,7 @@ public class Cam3D : MonoBehaviour
         cam = gameObject.GetComponent<Camera>();
         // Widens the FOV for screens narrower than 16:9. On 4:3 the ratio is 1.333, so an FOV of
         // 60 becomes 80.
-        float deviceRatio = ((16f/9f) / ((float)Screen.width / (float)Screen.height));
+        float deviceRatio = ((16f/9f) / ((float)Screen.width / Screen.height));
         cam.fieldOfView *= deviceRatio;
         // zoomFOV is the zoomed-out view; zooming in uses 75% of it.
         zoomFOV = cam.fieldOfView;

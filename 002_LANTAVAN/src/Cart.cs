@@ -227,7 +227,7 @@ public class Cart : MonoBehaviour
 
     private void Credit()
     {
-        ScoreKeeper.CartCoinsCollected += (int)Constants.COINS_FOR_CART;
+        ScoreKeeper.CartCoinsCollected += Constants.COINS_FOR_CART;
         SpawnCoins();
         gameObject.SetActive(false);
         QuestAssistant.ReportCartDestroyed();
@@ -238,7 +238,7 @@ public class Cart : MonoBehaviour
         GameObject coinsref = Instantiate(coins.gameObject);
         coinsref.transform.position = coins.transform.position;
         coinsref.SetActive(true);
-        CartCoinVacuum.Spawn((int) Constants.COINS_FOR_CART, transform.position);
+        CartCoinVacuum.Spawn(Constants.COINS_FOR_CART, transform.position);
     }
 
     public void Explode()

@@ -35,7 +35,7 @@ public class CartCoinVacuum : MonoBehaviour
         vacuums = new Coroutine[amount];
         for (int i = 0; i < amount; i++)
         {
-            GameObject spawn = (GameObject)GameObject.Instantiate(coin);
+            GameObject spawn = GameObject.Instantiate(coin);
             coins[i] = spawn.transform;
             rBodies[i] = spawn.GetComponent<Rigidbody2D>();
             rBodies[i].isKinematic = true;

@@ -66,7 +66,7 @@ public class CoinIndicator : MonoBehaviour
     {
         // Example: diff 100 gives timeDiff 8 and p ≈ 0.11, so animationTime ≈ 1.22 and 6 coins per
         // pulse. Below 50 the time is 1 s; from 500 up it is 3 s.
-        float diff = (int) newCoins - displayedCoins;
+        float diff = newCoins - displayedCoins;
 
         // edge case: user completely resets data
         if ( diff < 0 )

@@ -58,7 +58,7 @@ public class CoinRain : MonoBehaviour
             Vector3 randomPos = Random.insideUnitCircle;
             Vector3 spawnPos = transform.position + randomPos * spawnRadius;
             GameObject newCoin
-            = Instantiate( coin, spawnPos, new Quaternion() ) as GameObject;
+            = Instantiate( coin, spawnPos, new Quaternion() );
             coins[i] = newCoin.transform;
 
             // x is 0.7 of the spawn offset and y falls between -0.15 and 0.65, so coins mostly fly

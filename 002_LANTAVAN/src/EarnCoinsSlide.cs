@@ -65,7 +65,7 @@ public class EarnCoinsSlide : MonoBehaviour
                 }
                 if (result == Ads.AdState.IncentiviedComplete)
                 {
-                    StateMachine.LoadState<PrizeScreen>(State.Prize).WinCoins((int)Constants.COINS_FOR_AD, CoinPrize.Earn);
+                    StateMachine.LoadState<PrizeScreen>(State.Prize).WinCoins(Constants.COINS_FOR_AD, CoinPrize.Earn);
                 }
             });
 

@@ -92,7 +92,7 @@ public class GameService
             return;
         }
 
-        Social.ReportScore((int)score, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
+        Social.ReportScore(score, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
         {
             Debug.Log("Updated highscore " + success);
         });

@@ -131,7 +131,7 @@ public class HammerLogic : MonoBehaviour
             Destroy(hammerObj);
         
         //create new instance of the full hammer
-        SetActiveHammer(Instantiate(hammer, transform.position, transform.rotation) as GameObject);
+        SetActiveHammer(Instantiate(hammer, transform.position, transform.rotation));
 
     }
 

@@ -38,7 +38,7 @@ public class HammerPreviewSlide : MonoBehaviour
     private void SpawnHammer(GameObject prefab, int slot)
     {
         Transform spawn = slots[slot];
-        _spawns[slot] = Instantiate(prefab, spawn.transform.position, spawn.transform.rotation) as GameObject;
+        _spawns[slot] = Instantiate(prefab, spawn.transform.position, spawn.transform.rotation);
         _spawns[slot].transform.parent = spawn.transform;
         _spawns[slot].transform.localScale = new Vector3(1, 1, 1);
         SetLayer(_spawns[slot]);

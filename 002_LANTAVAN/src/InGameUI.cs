@@ -51,7 +51,7 @@ public class InGameUI : UIState
 	{
 		// Shows the current score as soon as the screen is enabled, without waiting for the next
 		// score event.
-		UpdateScore((int)ScoreKeeper.Score);
+		UpdateScore(ScoreKeeper.Score);
 	}
 
 	void OnDestroy()
@@ -65,7 +65,7 @@ public class InGameUI : UIState
 
 		// Matches only the exact value one above the stored best, e.g. best 12 matches at score
 		// 13.
-		if (newScore == (int)ScoreKeeper.Highscore + 1)
+		if (newScore == ScoreKeeper.Highscore + 1)
 		{
 			newRecord.SetActive(true);
 			AudioManager.PlaySound(SoundFX.HighscoreIG);
@@ -73,7 +73,7 @@ public class InGameUI : UIState
 
 		// TOP shows the larger of the live score and the stored best, so it tracks the score once
 		// the best is passed.
-		highscore.text = string.Format("TOP {0}", Math.Max(newScore, (int)ScoreKeeper.Highscore));
+		highscore.text = string.Format("TOP {0}", Math.Max(newScore, ScoreKeeper.Highscore));
 	}
 
 	/// <summary>
@@ -105,7 +105,7 @@ public class InGameUI : UIState
 	public override void Exit(Action callback = null)
 	{
 		// The score is reported before the base exit runs.
-		QuestAssistant.ReportScore((int)ScoreKeeper.Score);
+		QuestAssistant.ReportScore(ScoreKeeper.Score);
 
 		if (newRecord.activeSelf)
 		{

@@ -27,7 +27,7 @@ public class MainCamera : MonoBehaviour
 		// Scales the view by 16:9 over the screen aspect, capped at 7.2. On a 4:3 screen the
 		// factor is 1.78 / 1.33, about 1.33.
 		float refRatio = 16.0f / 9.0f;
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		float val = refRatio / ratio;
 
 		cam.orthographicSize *= val;

@@ -67,14 +67,14 @@ public class Map : MonoBehaviour
 
 		Debug.Log ("Loading " + world);
 
-		GameObject parallaxMap      = (GameObject) Instantiate (Resources.Load<GameObject> (world));
+		GameObject parallaxMap      = Instantiate (Resources.Load<GameObject> (world));
 		ParallaxScroller parallax 	= parallaxMap.GetComponent<ParallaxScroller>();
 
 		string hillTemplate = string.Format ("Hill{0}-{1}", slopes[SlopeIndex].name, world);
 
 		Debug.Log("Loading " + hillTemplate);
 
-		GameObject hillTops  = (GameObject) Instantiate (Resources.Load<GameObject>(hillTemplate));
+		GameObject hillTops  = Instantiate (Resources.Load<GameObject>(hillTemplate));
 		HillTops hills= hillTops.GetComponent<HillTops>();
 
 		Instantiate (slopes[SlopeIndex]);

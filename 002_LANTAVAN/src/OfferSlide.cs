@@ -143,7 +143,7 @@ public class OfferSlide : MonoBehaviour
             Destroy(spawn);
         }
 
-        spawn = Instantiate(prefab, hammerParent.transform.position, hammerParent.transform.rotation) as GameObject;
+        spawn = Instantiate(prefab, hammerParent.transform.position, hammerParent.transform.rotation);
         spawn.transform.parent = hammerParent.transform;
         spawn.transform.localScale = new Vector3(1, 1, 1);
         SetLayer(spawn);

@@ -286,7 +286,7 @@ public class ParallaxScroller : MonoBehaviour
     void SetCameraBounds()
     {
         Camera c = Camera.main;
-        float aspectRatio = (float)Screen.width / (float)Screen.height;
+        float aspectRatio = (float)Screen.width / Screen.height;
         float cameraWidth = (c.orthographicSize * aspectRatio);
         leftScreenEdge = (c.transform.position.x - cameraWidth);
         rightScreenEdge = (c.transform.position.x + cameraWidth);

@@ -61,8 +61,8 @@ public class PrizeScreen : UIState
     public void HammerReveal(ObscuredInt hammer, ObscuredInt bonusCoins)
     {
         IsHammerReveal = true;
-        CoinGiftAmount = (int)bonusCoins;
-        _wonHammer = (int)hammer;
+        CoinGiftAmount = bonusCoins;
+        _wonHammer = hammer;
         band.color = offerBand;
     }
 	private void OnEnable()
@@ -216,7 +216,7 @@ public class PrizeScreen : UIState
         {
             Destroy(hammerObj);
         }
-        hammerObj = Instantiate(prefab, hammerParent.transform.position, hammerParent.transform.rotation) as GameObject;
+        hammerObj = Instantiate(prefab, hammerParent.transform.position, hammerParent.transform.rotation);
         hammerObj.transform.parent = hammerParent.transform;
         SetLayer(hammerObj);
     }

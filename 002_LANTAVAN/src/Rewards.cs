@@ -33,7 +33,7 @@ public static class Rewards
     { 
         get 
         {
-            int index = Mathf.Min((int)UserAssistant.LocalUser.freeGiftIndex, _giftTimes.Count - 1);
+            int index = Mathf.Min(UserAssistant.LocalUser.freeGiftIndex, _giftTimes.Count - 1);
 			return _giftTimes[index];
         }
     }
@@ -41,7 +41,7 @@ public static class Rewards
     { 
         get 
         {
-            var index = Mathf.Min((int)UserAssistant.LocalUser.questIndex, _questTimes.Count - 1);
+            var index = Mathf.Min(UserAssistant.LocalUser.questIndex, _questTimes.Count - 1);
             UserAssistant.SetQuestIndex(index + 1);
             return _questTimes[index];
         }
@@ -51,7 +51,7 @@ public static class Rewards
         get 
         {
             Debug.Log("gift INdex: "+UserAssistant.LocalUser.freeGiftIndex);      
-            int index = Mathf.Min((int)UserAssistant.LocalUser.freeGiftIndex, _giftAmounts.Count - 1);
+            int index = Mathf.Min(UserAssistant.LocalUser.freeGiftIndex, _giftAmounts.Count - 1);
             return _giftAmounts[index];
         }
     }

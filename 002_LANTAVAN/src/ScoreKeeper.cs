@@ -21,7 +21,7 @@ public class ScoreKeeper
             _score = value;
             if (OnScoreUpdated != null)
             {
-                OnScoreUpdated((int)_score);
+                OnScoreUpdated(_score);
             }
         }
     }
@@ -76,7 +76,7 @@ public class ScoreKeeper
             _lives = value;
             if (OnLivesUpdated != null)
             {
-                OnLivesUpdated((int)_lives);
+                OnLivesUpdated(_lives);
             }
         }
     }
@@ -91,7 +91,7 @@ public class ScoreKeeper
             UserAssistant.LocalUser.bombs = value;
             if (OnBombsUpdated != null)
             {
-                OnBombsUpdated((int)UserAssistant.LocalUser.bombs);
+                OnBombsUpdated(UserAssistant.LocalUser.bombs);
             }
             ServerAssistant.Save();
         }
@@ -107,7 +107,7 @@ public class ScoreKeeper
             UserAssistant.LocalUser.slowmo = value;
             if (OnSlowMoUpdated != null)
             {
-                OnSlowMoUpdated((int)UserAssistant.LocalUser.slowmo);
+                OnSlowMoUpdated(UserAssistant.LocalUser.slowmo);
             }
             ServerAssistant.Save();
         }

@@ -42,7 +42,7 @@ public class TutorialHandler : MonoBehaviour
     IEnumerator Tutorial()
     {
         // Hand now holds the spawned instance instead of the prefab; only one run starts.
-        Hand = Instantiate(Hand, new Vector3(0, -2, 0), Hand.transform.rotation) as GameObject;
+        Hand = Instantiate(Hand, new Vector3(0, -2, 0), Hand.transform.rotation);
         handAnim = Hand.GetComponent<Animator>();
         int tutes = 0;
 

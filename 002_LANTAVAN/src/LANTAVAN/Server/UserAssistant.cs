@@ -25,8 +25,8 @@ namespace LANTAVAN.Server
 		{
 			if (score > LocalUser.highScore)
 			{
-				LocalUser.highScore = (ObscuredInt)score;
-				GameService.UpdateHighscore((ObscuredInt) score);
+				LocalUser.highScore = score;
+				GameService.UpdateHighscore(score);
 				ServerAssistant.Save(callback);
 			}
 			else if (callback != null)
@@ -50,7 +50,7 @@ namespace LANTAVAN.Server
 
 		public static void SetEquippedHammer(int hammerId, Action callback = null)
 		{
-			LocalUser.equippedHammer = (ObscuredInt)hammerId;
+			LocalUser.equippedHammer = hammerId;
 			ServerAssistant.Save(callback);
 		}
 
@@ -85,13 +85,13 @@ namespace LANTAVAN.Server
 		public static void SetFreeGiftIndex(int index, Action callback = null)
 		{
 			Debug.Log("setting index: " + LocalUser.freeGiftIndex + " " + index);
-			LocalUser.freeGiftIndex = (ObscuredInt) index;
+			LocalUser.freeGiftIndex = index;
 			ServerAssistant.Save(callback);
 		}
 
 		public static void SetQuestIndex(int index, Action callback = null)
 		{
-			LocalUser.questIndex = (ObscuredInt)index;
+			LocalUser.questIndex = index;
 			ServerAssistant.Save(callback);
 		}
 
@@ -125,7 +125,7 @@ namespace LANTAVAN.Server
 
 		public static void CreditCurrency(int amount, Action callback = null)
 		{
-			LocalUser.currency = (ObscuredInt)((int)LocalUser.currency + amount);
+			LocalUser.currency += amount;
 
 			if (CurrencyUpdatedEvent != null)
 			{
@@ -139,7 +139,7 @@ namespace LANTAVAN.Server
 		{
 			if (LocalUser.currency >= amount)
 			{
-				LocalUser.currency = (ObscuredInt)((int)LocalUser.currency - amount);
+				LocalUser.currency -= amount;
 
 				if (CurrencyUpdatedEvent != null)
 				{

@@ -47,32 +47,32 @@ namespace LANTAVAN.Server.Local
 
 		public UnsecureUser Populate(User secureUser)
 		{
-			highScore = (int) secureUser.highScore;
+			highScore = secureUser.highScore;
 
-			currency = (int) secureUser.currency;
+			currency = secureUser.currency;
 
 			hammersOwned = new List<int> ();
 			for (int i = 0; i < secureUser.hammersOwned.Count; ++i)
 			{
-				hammersOwned.Add((int) secureUser.hammersOwned[i]);
+				hammersOwned.Add(secureUser.hammersOwned[i]);
 			}
 
 			showAds = secureUser.showAds;
 
-			equippedHammer = (int) secureUser.equippedHammer;
+			equippedHammer = secureUser.equippedHammer;
 
-			freeGiftIndex = (int) secureUser.freeGiftIndex;
+			freeGiftIndex = secureUser.freeGiftIndex;
 
-			questIndex = (int) secureUser.questIndex;
+			questIndex = secureUser.questIndex;
 
-			gamesPlayed = (int) secureUser.gamesPlayed;
+			gamesPlayed = secureUser.gamesPlayed;
 
 			savedTimes = secureUser.savedTimes;
 
 			questIndices = secureUser.questIndices;
 
-			bombs = (int)secureUser.bombs;
-			slowmo = (int)secureUser.slowmo;
+			bombs = secureUser.bombs;
+			slowmo = secureUser.slowmo;
 
 			return this;
 		}

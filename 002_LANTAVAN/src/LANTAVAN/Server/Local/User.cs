@@ -50,10 +50,10 @@ namespace LANTAVAN.Server.Local
 		public User Merge(User altUser)
 		{
 			// On a collision, take the higher score between the two profiles.
-			highScore = (ObscuredInt)Mathf.Max(altUser.highScore, highScore);
+			highScore = Mathf.Max(altUser.highScore, highScore);
 
 			// On a collision, take the higher currency amount.
-			currency = (ObscuredInt)Mathf.Max(altUser.currency, currency);
+			currency = Mathf.Max(altUser.currency, currency);
 
 			if (!altUser.showAds)
 			{
@@ -63,10 +63,10 @@ namespace LANTAVAN.Server.Local
 			hammersOwned = hammersOwned.Union(altUser.hammersOwned).ToList();
 
 			// On a collision, take the higher games played count.
-			gamesPlayed = (ObscuredInt)Mathf.Max(altUser.gamesPlayed, gamesPlayed);
+			gamesPlayed = Mathf.Max(altUser.gamesPlayed, gamesPlayed);
 
-			bombs = (ObscuredInt)Mathf.Max(altUser.bombs, bombs);
-			slowmo = (ObscuredInt)Mathf.Max(altUser.slowmo, slowmo);
+			bombs = Mathf.Max(altUser.bombs, bombs);
+			slowmo = Mathf.Max(altUser.slowmo, slowmo);
 
 			if (freeGiftIndex < altUser.freeGiftIndex)
 			{
@@ -82,32 +82,32 @@ namespace LANTAVAN.Server.Local
 
 		public User Populate(UnsecureUser unsecureUser)
 		{
-			highScore = (ObscuredInt)unsecureUser.highScore;
+			highScore = unsecureUser.highScore;
 
-			currency = (ObscuredInt)unsecureUser.currency;
+			currency = unsecureUser.currency;
 
 			hammersOwned = new List<ObscuredInt> ();
 			for (int i = 0; i < unsecureUser.hammersOwned.Count; ++i)
 			{
-				hammersOwned.Add((ObscuredInt) unsecureUser.hammersOwned[i]);
+				hammersOwned.Add(unsecureUser.hammersOwned[i]);
 			}
 
 			showAds = unsecureUser.showAds;
 
-			equippedHammer = (ObscuredInt)unsecureUser.equippedHammer;
+			equippedHammer = unsecureUser.equippedHammer;
 
-			freeGiftIndex = (ObscuredInt)unsecureUser.freeGiftIndex;
+			freeGiftIndex = unsecureUser.freeGiftIndex;
 
-			questIndex = (ObscuredInt)unsecureUser.questIndex;
+			questIndex = unsecureUser.questIndex;
 
-			gamesPlayed = (ObscuredInt)unsecureUser.gamesPlayed;
+			gamesPlayed = unsecureUser.gamesPlayed;
 
 			savedTimes = unsecureUser.savedTimes;
 
 			questIndices = unsecureUser.questIndices;
 
-			bombs = (ObscuredInt)unsecureUser.bombs;
-			slowmo = (ObscuredInt)unsecureUser.slowmo;
+			bombs = unsecureUser.bombs;
+			slowmo = unsecureUser.slowmo;
 
 			return this;
 		}
