@@ -65,8 +65,7 @@ public class EndScreen : UIState
 
     public void Store()
     {
-        Action<Action> callback = Map.CenterMap;
-        StateMachine.LoadState<HammerStore>(global::State.Store, null, callback).exitState = global::State.GameOver;
+        StateMachine.LoadState<HammerStore>(global::State.Store, null, Map.CenterMap).exitState = global::State.GameOver;
         castle.Rebuild();
         AudioManager.MenuBeep();
         Analytics.Event("Opened Store:From Level End");

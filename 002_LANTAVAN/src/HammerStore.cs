@@ -23,7 +23,7 @@ public class HammerStore : UIState
 
     Action onExit;
 
-    public bool ShowExitPopup { get; set; } //used to show email popup when done exiting
+    public bool ShowExitPopup { get; set; } //used to show the game service popup when done exiting
 
     void OnEnable()
     {
@@ -80,8 +80,7 @@ public class HammerStore : UIState
 
         if (ShowExitPopup)
         {
-            PopupType popup = PopupType.GameService;
-            Popups.LoadInbetween(popup, exitState);
+            Popups.LoadInbetween(PopupType.GameService, exitState);
         }
         else
             StateMachine.LoadState(exitState);
@@ -133,11 +132,9 @@ public class HammerStore : UIState
         if (exitState ==  global::State.GameOver)
         {
             HammerSelect.Instance.SetHammer();
-            PopupType email = PopupType.GameService;
-
             if (ShowExitPopup)
             {
-                Popups.LoadWithAction(email, delegate {  StateMachine.ResetGame(); });
+                Popups.LoadWithAction(PopupType.GameService, delegate {  StateMachine.ResetGame(); });
             }
             else
             {
@@ -146,10 +143,8 @@ public class HammerStore : UIState
         }
         else
         {
-            PopupType email = PopupType.GameService;
-
             if (ShowExitPopup)
-                Popups.LoadInbetween(email, global::State.InGame);
+                Popups.LoadInbetween(PopupType.GameService, global::State.InGame);
             else
                 StateMachine.LoadState(global::State.InGame);
         }

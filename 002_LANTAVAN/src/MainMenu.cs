@@ -59,9 +59,7 @@ public class MainMenu : UIState
 	public void Play()
 	{
 		// Map centring is handed to the state machine as the transition's center action.
-		Action<Action> centerMap = Map.CenterMap;
-
-		StateMachine.LoadState (State.InGame, transition : centerMap);
+		StateMachine.LoadState (State.InGame, transition : Map.CenterMap);
 
 		AudioManager.MenuBeep ();
 
@@ -70,9 +68,7 @@ public class MainMenu : UIState
 
 	public void HammerStore()
 	{
-		Action<Action> centerMap = Map.CenterMap;
-
-		HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, transition : centerMap);
+		HammerStore store = StateMachine.LoadState<HammerStore>(State.Store, transition : Map.CenterMap);
 		// The store returns to Home when it exits.
 		store.exitState = State.Home;
 

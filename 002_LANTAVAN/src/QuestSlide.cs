@@ -55,7 +55,7 @@ public class QuestSlide : MonoBehaviour {
                 AudioManager.PlaySound(SoundFX.QuestComplete, 1);
                 if (!_sentAnalytics)
                 {
-                    Analytics.Event(string.Format("Slides:Quest:ShownComplete"));
+                    Analytics.Event("Slides:Quest:ShownComplete");
                     _timesShown = AnalyticCache.SavedInts.Get("TimesShownQuest");
                     AnalyticCache.SavedInts.Increment("TimesShownQuest");
 

@@ -25,15 +25,14 @@ public class SlowMoPopup : Popup
         // from the register show "-".
         for (int i = 0; i < priceTags.Length; i++)
         {
-            var loc = Purchasing.productRegister.ContainsKey(productIds[i]) ? Purchasing.productRegister[productIds[i]].localizedPriceString : "-";
-            priceTags[i].text = loc;
+            priceTags[i].text = Purchasing.productRegister.ContainsKey(productIds[i]) ? Purchasing.productRegister[productIds[i]].localizedPriceString : "-";
         }
     }
 
     public void Buy(int id)
     {
         NorleBex.Analytics.Event("Powerups:Slowmo:ClickedBuy");
-        NorleBex.Analytics.Event(string.Format("Purchasing:Slowmo:ClickedBuy"));
+        NorleBex.Analytics.Event("Purchasing:Slowmo:ClickedBuy");
 
         // SlowMo is granted only in the success callback, using the amount at the same index as
         // the product.
@@ -42,7 +41,7 @@ public class SlowMoPopup : Popup
                 if (success)
                 {
                     ScoreKeeper.SlowMo += amounts[id];
-                    NorleBex.Analytics.Event(string.Format("Purchasing:Slowmo:PurchaseSuccess"));
+                    NorleBex.Analytics.Event("Purchasing:Slowmo:PurchaseSuccess");
                     NorleBex.Analytics.Event("Purchasing:Purchase Success");
                     NorleBex.Analytics.Event(string.Format("Purchasing:Slowmo:{0}", productIds[id]));
                 }

@@ -31,9 +31,7 @@ namespace LANTAVAN.Serializer
 
         public T Deserialize< T >( string str, bool secure = false )
         {
-            T value = ( secure == true ) ? FastJson.Deserialize< T >( Utility.ObfuscateString( str, false ) ) : FastJson.Deserialize< T >( str );
-
-            return value;
+            return ( secure == true ) ? FastJson.Deserialize< T >( Utility.ObfuscateString( str, false ) ) : FastJson.Deserialize< T >( str );
         }
 
 
@@ -43,9 +41,7 @@ namespace LANTAVAN.Serializer
             // shift is undone.
             string convertedString = ( secure == true ) ? BytesToString( Utility.ObfuscateBytes( bytes, false ) ) : BytesToString( bytes );
 
-            T value = Deserialize< T >( convertedString, false );
-
-            return value;
+            return Deserialize< T >( convertedString, false );
         }
 
         ////////////////////////////////////////////////////////////////////////////// Private Methods //////////////////////////////////////////////////////////////////////////////

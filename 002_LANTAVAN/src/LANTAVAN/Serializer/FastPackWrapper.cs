@@ -34,9 +34,7 @@ namespace LANTAVAN.Serializer
 
         public T Deserialize< T >( string str, bool secure = false )
         {
-            T value = ( secure == true ) ? FastJson.Deserialize< T >( Utility.ObfuscateString( str, false ) ) : FastJson.Deserialize< T >( str );
-
-            return value;
+            return ( secure == true ) ? FastJson.Deserialize< T >( Utility.ObfuscateString( str, false ) ) : FastJson.Deserialize< T >( str );
         }
 
 
@@ -45,10 +43,9 @@ namespace LANTAVAN.Serializer
             // Reverses SerializeToBytes in the opposite order: unscramble, unpack the string, then
             // parse the JSON.
             byte[] convertedBytes = ( secure == true ) ? Utility.ObfuscateBytes( bytes, false ) : bytes;
-            string dBytes = DeserializeBytes< string >( convertedBytes );
-            T obj = FastJson.Deserialize< T >( dBytes );
+            string jsonString = DeserializeBytes< string >( convertedBytes );
 
-            return obj;
+            return FastJson.Deserialize< T >( jsonString );
         }
 
         ////////////////////////////////////////////////////////////////////////////// Private Methods //////////////////////////////////////////////////////////////////////////////
@@ -69,9 +66,8 @@ namespace LANTAVAN.Serializer
         {
             MessagePackSerializer< T > serializer = MessagePackSerializer.Get< T >();
             MemoryStream stream = new MemoryStream( bytes );
-            T obj = serializer.Unpack( stream );
 
-            return obj;
+            return serializer.Unpack( stream );
         }
     }
 }

@@ -29,9 +29,7 @@ namespace LANTAVAN.Serializer
 
         public T Deserialize< T >( string str, bool secure = false )
         {
-            T value = ( secure == true ) ? Newtonsoft.Json.JsonConvert.DeserializeObject< T >( Utility.ObfuscateString( str, false ) ) : Newtonsoft.Json.JsonConvert.DeserializeObject< T >( str );
-
-            return value;
+            return ( secure == true ) ? Newtonsoft.Json.JsonConvert.DeserializeObject< T >( Utility.ObfuscateString( str, false ) ) : Newtonsoft.Json.JsonConvert.DeserializeObject< T >( str );
         }
 
 
@@ -41,9 +39,7 @@ namespace LANTAVAN.Serializer
             // parsed as is.
             string convertedString = ( secure == true ) ? BytesToString( Utility.ObfuscateBytes( bytes, false ) ) : BytesToString( bytes );
 
-            T value = Deserialize< T >( convertedString, false );
-
-            return value;
+            return Deserialize< T >( convertedString, false );
         }
 
         ////////////////////////////////////////////////////////////////////////////// Private Methods //////////////////////////////////////////////////////////////////////////////
