@@ -116,9 +116,9 @@ public class CartCoinVacuum : MonoBehaviour
         {
             t = (Time.time - startTime) / vacTime;
             t = vacuum.Evaluate(t);
-            Vector3 slerp = Vector3.Lerp(startPos, coinTargetPos, t);
+            Vector3 straight = Vector3.Lerp(startPos, coinTargetPos, t);
             Vector3 predicted = Vector3.Lerp(startPos, projectedPos, t);
-            Vector3 pos = Vector3.Lerp(predicted, slerp, t * 2);
+            Vector3 pos = Vector3.Lerp(predicted, straight, t * 2);
             coin.position = pos;
             yield return null;
         }

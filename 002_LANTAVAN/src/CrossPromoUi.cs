@@ -103,13 +103,13 @@ public class CrossPromoUi : MonoBehaviour
 
         Analytics.Event("CrossPromo:ClickedPromo - " + _promoName);
 
-        string any = _current.GetPlatformUrl();
-        if(string.IsNullOrEmpty(any))
+        string url = _current.GetPlatformUrl();
+        if(string.IsNullOrEmpty(url))
         {
             return;
         }
 
-        Application.OpenURL(any);
+        Application.OpenURL(url);
     }
 
     public void TapClose()

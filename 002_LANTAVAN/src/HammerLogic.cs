@@ -124,14 +124,14 @@ public class HammerLogic : MonoBehaviour
 
     public void SwitchHammer(int index)
     {
-        GameObject hammer = HammerList.Instance.hammers[index];
+        GameObject prefab = HammerList.Instance.hammers[index];
 
         //remove previous hammer
         if (hammerObj != null)
             Destroy(hammerObj);
         
         //create new instance of the full hammer
-        SetActiveHammer(Instantiate(hammer, transform.position, transform.rotation));
+        SetActiveHammer(Instantiate(prefab, transform.position, transform.rotation));
 
     }
 

@@ -46,9 +46,9 @@ public class HammerPreviewSlide : MonoBehaviour
 
     private void SetLayer(GameObject obj)
     {
-        Hammer reset = obj.GetComponent<Hammer>();
-        if (reset == null) return;
-        reset.SetVisibilityToUI();
+        Hammer hammer = obj.GetComponent<Hammer>();
+        if (hammer == null) return;
+        hammer.SetVisibilityToUI();
     }
 
     public void Preview(int slot)

@@ -197,8 +197,8 @@ public class HammerSelect : MonoBehaviour
             {
                 index = focused;
                 float combine = CombineSamples() / Time.deltaTime * 0.03f; //dividing by deltaTime = velocity
-                float intSpeed = Mathf.Clamp(Mathf.RoundToInt(index - combine), 0, hammers.Length - 1);
-                _inertia = combine - (intSpeed - (index - combine)); //the remainder the hammer still has to move because it needs to lock to a hammer
+                float targetIndex = Mathf.Clamp(Mathf.RoundToInt(index - combine), 0, hammers.Length - 1);
+                _inertia = combine - (targetIndex - (index - combine)); //the remainder the hammer still has to move because it needs to lock to a hammer
                 _sliding = false;
 
                 AudioManager.PlaySound(SoundFX.WhooshIn, 1.0f);

@@ -151,9 +151,9 @@ public class OfferSlide : MonoBehaviour
 
     private void SetLayer(GameObject obj)
     {
-        Hammer reset = obj.GetComponent<Hammer>();
-        if (reset == null) return;
-        reset.SetVisibilityToUI();
+        Hammer hammer = obj.GetComponent<Hammer>();
+        if (hammer == null) return;
+        hammer.SetVisibilityToUI();
     }
 
 }

@@ -261,7 +261,7 @@ public class OverlayVendor : MonoBehaviour
 
         int ammount = UnityEngine.Random.Range(0, 4);
 
-        List<int> removeIndexes = new List<int>();
+        List<int> chosenIndexes = new List<int>();
         int rows = 3;
         while (priority3.Count > 0 && rows > 0)
         {
@@ -269,7 +269,7 @@ public class OverlayVendor : MonoBehaviour
             int r = _Overlays[priority3[rng]].GetRowAmount();
             if (rows - r >= 0)
             {
-                removeIndexes.Add(priority3[rng]);
+                chosenIndexes.Add(priority3[rng]);
                 rows -= r;
             }
             priority3.RemoveAt(rng);
@@ -278,7 +278,7 @@ public class OverlayVendor : MonoBehaviour
 
         if (Progression.HasDeterminedOverlays)
         {
-            return removeIndexes;
+            return chosenIndexes;
         }
 
         while (priority2.Count > 0 && rows > 0)
@@ -287,7 +287,7 @@ public class OverlayVendor : MonoBehaviour
             int r = _Overlays[priority2[rng]].GetRowAmount();
             if (rows - r >= 0)
             {
-                removeIndexes.Add(priority2[rng]);
+                chosenIndexes.Add(priority2[rng]);
                 rows -= r;
             }
             priority2.RemoveAt(rng);
@@ -296,20 +296,20 @@ public class OverlayVendor : MonoBehaviour
 
 
 
-        while (priority1.Count > 0 && rows > 0 && removeIndexes.Count < ammount)
+        while (priority1.Count > 0 && rows > 0 && chosenIndexes.Count < ammount)
         {
             int rng = UnityEngine.Random.Range(0, priority1.Count);
             int r = _Overlays[priority1[rng]].GetRowAmount();
             if (rows - r >= 0)
             {
-                removeIndexes.Add(priority1[rng]);
+                chosenIndexes.Add(priority1[rng]);
                 rows -= r;
             }
             priority1.RemoveAt(rng);
         }
 
 
-        return removeIndexes;
+        return chosenIndexes;
     }
 
 

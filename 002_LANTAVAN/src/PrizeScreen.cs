@@ -222,9 +222,9 @@ public class PrizeScreen : UIState
     }
     private void SetLayer(GameObject obj)
     {
-        var hammerLogic = obj.GetComponent<Hammer>();
-        if (hammerLogic == null) return;
-        hammerLogic.SetVisibilityToHammer();
+        var hammer = obj.GetComponent<Hammer>();
+        if (hammer == null) return;
+        hammer.SetVisibilityToHammer();
     }
     protected override void Escape()
     {

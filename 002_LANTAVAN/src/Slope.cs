@@ -56,17 +56,17 @@ public class Slope : MonoBehaviour
         }
         return curve;
     }
-    public static float DetermineOffset(float targetX, float diameter = 0)
+    public static float DetermineOffset(float targetX, float radius = 0)
     {
         float left = 0f;
         float right = 1f;
         float time = 0.5f;
         //starting in middle
-        int x = 0;
-        while (Mathf.Abs(GetPos(time, diameter).x - targetX) > 0.01f && x < 100)
+        int iterations = 0;
+        while (Mathf.Abs(GetPos(time, radius).x - targetX) > 0.01f && iterations < 100)
         {
             time = (right - left) / 2f + left;
-            if (GetPos(time, diameter).x < targetX)
+            if (GetPos(time, radius).x < targetX)
             {
                 left = time;
             }
@@ -74,7 +74,7 @@ public class Slope : MonoBehaviour
             {
                 right = time;
             }
-            x++;
+            iterations++;
         }
         return time;
     }

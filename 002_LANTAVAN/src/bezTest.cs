@@ -61,9 +61,9 @@ public class bezTest : MonoBehaviour {
         // About 1000 physics steps cover the length fraction from 0 to 1.
         t += 0.001f;
 
-        var neo = normaliser.Evaluate(t);
+        var normalisedT = normaliser.Evaluate(t);
 
-        transform.position = spline.GetPoint(neo);
+        transform.position = spline.GetPoint(normalisedT);
 
 	}
 }
