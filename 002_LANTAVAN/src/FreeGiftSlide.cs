@@ -98,7 +98,7 @@ public class FreeGiftSlide : MonoBehaviour
 
         if (Settings.Reminders)
         {
-            NotificationManager.ResetGiftNotification("Free Gift Ready!", "Return to Hammer Time to claim your free gift!", seconds);
+            NotificationManager.ResetGiftNotification(Constants.NOTIFICATION_TITLE, Constants.NOTIFICATION_TEXT, seconds);
         }
     }
 
