@@ -1,4 +1,4 @@
-// One test a job of JOBS.md, each through the host's scenes as the game runs from its start.
+// One test a job, each through the host's scenes as the game runs from its start.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,7 +18,7 @@ public class JobTests
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     [Fact]
-    public void J01_StartCreatesThePlayerThenFindsItAgain()
+    public void StartCreatesThePlayerThenFindsItAgain()
     {
         string data = Harness.NewDataFolder();
         string first = Harness.Play(data, ToMenu + "show\n");
@@ -34,7 +34,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_SigningInMergesTheCloudSave()
+    public void SigningInMergesTheCloudSave()
     {
         var cloud = new Dictionary<string, byte[]>();
         System.Action<System.Func<string, System.Type>> sameCloud = types => types("GooglePlayGames.PlayGamesPlatform").GetField("SavedGames").SetValue(null, cloud);
@@ -58,7 +58,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_MainMenuOpensItsScreensAndQuits()
+    public void MainMenuOpensItsScreensAndQuits()
     {
         string output = Harness.Play(Harness.Returning(), ToMenu +
             "click MainMenu ViewAchievemnts\nclick MainMenu ViewLeaderboards\n" +
@@ -75,7 +75,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_TheMapScrollsThenCentresForPlay()
+    public void TheMapScrollsThenCentresForPlay()
     {
         string shows = "show World1/Hill0\nshow World2/Hill0\nshow World3/Hill0\n";
         string output = Harness.Play(Harness.Returning(), ToMenu + shows + "wait 1\n" + shows +
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_HitBallsScoreAndLostLivesEndTheGameOnANewBest()
+    public void HitBallsScoreAndLostLivesEndTheGameOnANewBest()
     {
         System.Func<string, System.Type> game = null;
         string output = Harness.Play(Harness.NewDataFolder(), seen => Tutorial.Split('\n')
@@ -127,7 +127,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_TheCoinCartIsSmashedForCoins()
+    public void TheCoinCartIsSmashedForCoins()
     {
         string output = Harness.Play(Harness.Returning(), seen => CartGames(seen));
         Assert.Contains("Cart(Clone)  position (0.00, 0.00, 0.00)  rotation (0.00, 0.00, 0.00)  active False", output);
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_TheFirstPlayTeachesWithTimeHeldUntilThePlayerActs()
+    public void TheFirstPlayTeachesWithTimeHeldUntilThePlayerActs()
     {
         string output = Harness.Play(Harness.NewDataFolder(), ToMenu +
             "click MainMenu Play\nwait 6\nshow MediumBall\nwait 2\nshow MediumBall\nshow TutorialHand\n" +
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_PauseResumesGoesHomeAndToSettings()
+    public void PauseResumesGoesHomeAndToSettings()
     {
         System.Func<string, System.Type> game = null;
         string output = Harness.Play(Harness.Returning(), ToMenu + "click MainMenu Play\nwait 3\n" +
@@ -194,7 +194,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_GameOverShowsScoresSlidesAndItsButtons()
+    public void GameOverShowsScoresSlidesAndItsButtons()
     {
         string output = Harness.Play(Harness.Returning(user => { user.highScore = 5; user.gamesPlayed = 1; }), ToMenu + LoseAGame + "show\n" +
             "click EndScreen ViewLeaderboards\nclick EndScreen ViewAchievements\n" +
@@ -215,7 +215,7 @@ public class JobTests
     static System.DateTime Minutes(double minutes) { return System.DateTime.UtcNow.AddMinutes(minutes); }
 
     [Fact]
-    public void J10_APrizeCrateIsBrokenForAHammerThatIsEquipped()
+    public void APrizeCrateIsBrokenForAHammerThatIsEquipped()
     {
         string data = Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; });
         string output = Harness.Play(data, ToMenu + LoseAGame + "click PrizeWonSlide Collect\nwait 1\nshow\n" +
@@ -232,7 +232,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_TheGiftWaitingOnReturnIsCollectedAndARemindersOfferFollows()
+    public void TheGiftWaitingOnReturnIsCollectedAndARemindersOfferFollows()
     {
         string data = Harness.Returning(user => { user.freeGiftIndex = 1; user.savedTimes["NextGift"] = Minutes(-10); });
         string output = Harness.Play(data, ToMenu + "show\nclick FreeGiftPopup Collect\nwait 1\nclick Present OnMouseDown\nwait 3\nkey Space\nwait 2\nshow\n" +
@@ -247,7 +247,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_TheQuestShownOnTheSlideIsDoneInTheNextGamesAndCollectedForCoins()
+    public void TheQuestShownOnTheSlideIsDoneInTheNextGamesAndCollectedForCoins()
     {
         // The quest set is drawn at random; the test takes the first, the charge quest, which full swings complete.
         string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 1), QuestGames, null,
@@ -275,7 +275,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_AnAdWatchedToTheEndEarnsCoins()
+    public void AnAdWatchedToTheEndEarnsCoins()
     {
         string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 3), ToMenu + LoseAGame +
             "click EarnCoinsSlide EarnCoins\nwait 3\nclick Present OnMouseDown\nwait 3\nshow\n");
@@ -285,7 +285,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_APreviewedHammerIsPlayedWith()
+    public void APreviewedHammerIsPlayedWith()
     {
         string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 4), ToMenu + LoseAGame +
             "click HammerPreviewSlide Preview 0\nwait 4\nshow Hammer\n");
@@ -295,7 +295,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_TheOfferedHammerCannotBeBoughtUnpaid()
+    public void TheOfferedHammerCannotBeBoughtUnpaid()
     {
         string output = Harness.Play(Harness.Returning(user => user.gamesPlayed = 4), ToMenu + LoseAGame +
             "click HammerPreviewSlide Preview 0\nwait 4\nwait 45\nshow\nclick OfferSlide Buy\nwait 1\nshow\n");
@@ -307,7 +307,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_ARatingOfferFollowsAWonHammerAndTheRemoveAdsSlideReports()
+    public void ARatingOfferFollowsAWonHammerAndTheRemoveAdsSlideReports()
     {
         string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; user.hammersOwned.AddRange(new ObscuredInt[] { 1, 2, 3 }); }),
             RateThenRemoveAds);
@@ -327,7 +327,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_TheStoreSwipesPreviewsRefusesUnpaidAndPlaysTheChosenHammer()
+    public void TheStoreSwipesPreviewsRefusesUnpaidAndPlaysTheChosenHammer()
     {
         string output = Harness.Play(Harness.Returning(user => user.hammersOwned.Add(1)), ToMenu + "click MainMenu HammerStore\nwait 4\nshow\n" +
             "press 1400 500\nrelease 1150 500\nwait 2\nshow\npress\nwait 1.5\nrelease\nwait 0.2\nshow LightBall\n" +
@@ -345,7 +345,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_OptionsSetVolumesRemindersAndRestore()
+    public void OptionsSetVolumesRemindersAndRestore()
     {
         string data = Harness.Returning(user => user.savedTimes["NextGift"] = Minutes(30));
         string output = Harness.Play(data, ToMenu + "click MainMenu Options\nwait 1\nclick Options MusicVolume 0.25\nclick Options SoundFxVolume 0\n" +
@@ -367,7 +367,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_PowerUpShopsListPricesAndRefuseUnpaid()
+    public void PowerUpShopsListPricesAndRefuseUnpaid()
     {
         string output = Harness.Play(Harness.Returning(), ToMenu + "click BombPopup Enter\nshow\nclick BombPopup Buy 1\nclick BombPopup Dismiss\nwait 1\n" +
             "click SlowMoPopup Enter\nshow\nclick SlowMoPopup Buy 2\nkey Escape\nwait 1\nshow\n");
@@ -380,7 +380,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_PurchaseResultPopupsCloseByThemselves()
+    public void PurchaseResultPopupsCloseByThemselves()
     {
         const string buyNext = "click MainMenu HammerStore\nwait 4\npress 1400 500\nrelease 1150 500\nwait 2\nclick HammerSelect Buy\nwait 0.5\nshow\nwait 1.5\nshow\n";
         string unpaid = Harness.Play(Harness.Returning(), ToMenu + buyNext);
@@ -394,7 +394,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J21_AnAchievementEarnedSignedOutIsReportedOnceOnSignInAndListed()
+    public void AnAchievementEarnedSignedOutIsReportedOnceOnSignInAndListed()
     {
         string data = Harness.Returning();
         UnityEngine.PlayerPrefs.SetInt("GameServiceAuthenticated", 0);
@@ -415,7 +415,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J22_AnalyticsEventsPrintAndCountersLastAcrossRuns()
+    public void AnalyticsEventsPrintAndCountersLastAcrossRuns()
     {
         string data = Harness.Returning();
         Assert.Contains("GameAnalytics: design General:Game 1 Played", Harness.Play(data, ToMenu + LoseAGame));
@@ -441,7 +441,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J23_AnInterstitialFollowsEveryFourthGameUntilAdsAreRemoved()
+    public void AnInterstitialFollowsEveryFourthGameUntilAdsAreRemoved()
     {
         string output = Harness.Play(Harness.Returning(), FourGames);
         Assert.Equal(4, Count(output, "Entering state: GameOver"));
@@ -455,7 +455,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J24_CrossPromotionShowsOpensItsLinkAndCloses()
+    public void CrossPromotionShowsOpensItsLinkAndCloses()
     {
         string data = Harness.Returning();
         Assert.DoesNotContain("CrossPromo:ShownPromo", Harness.Play(data, ToMenu));
@@ -470,7 +470,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J25_TheHouseAdShowsOnThreeOfFourStartsClosesAndLinks()
+    public void TheHouseAdShowsOnThreeOfFourStartsClosesAndLinks()
     {
         string data = Harness.Returning();
         var shown = Enumerable.Range(0, 6).Select(start => Harness.Play(data, ToMenu + "show FullScreenAd/Ad\n").Contains("Image(HouseAd")).ToList();
@@ -481,7 +481,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J27_TheTestScreensDriveTheAdsAndTheMusic()
+    public void TheTestScreensDriveTheAdsAndTheMusic()
     {
         string output = Harness.Play(Harness.NewDataFolder(), "wait 1\ngui Mediation\ngui Interstitial\nwait 3\ngui Banner\ngui VideoInterstitial\nwait 3\n", "HeyzapTest") +
             Harness.Play(Harness.NewDataFolder(), "wait 1\ngui VideoIncentivised\nwait 3\ngui Track2\nshow BgAudioTest\n", "Demo");
@@ -494,7 +494,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J28_ShakesZoomsAndTheCrateCamera()
+    public void ShakesZoomsAndTheCrateCamera()
     {
         string output = Harness.Play(Harness.Returning(user => { user.currency = 600; user.gamesPlayed = 2; }), ToMenu +
             "show Birds\n" + LoseAGame + "show Birds\nshow Palm\nclick PrizeWonSlide Collect\nwait 1\nshow Cam3D\n" +
@@ -510,7 +510,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J29_TheScenePiecesRun()
+    public void TheScenePiecesRun()
     {
         string demo = Harness.Play(Harness.NewDataFolder(), "wait 0.5\nshow Rotator\nshow SplineDebug\nwait 0.5\nshow Rotator\nshow SplineDebug\nshow PathLine\n", "Demo");
         var rotations = Regex.Matches(demo, @"Rotator  position \S+ \S+ \S+  rotation (\S+ \S+ \S+)").Select(m => m.Groups[1].Value).ToList();

@@ -53,7 +53,7 @@ public class RuleTests
 
     [Theory]
     [MemberData(nameof(Serializers))]
-    public void J26_ASavedPlayerReadsBackThroughEachSerializerAndFileWrapper(ISerialize serializer, bool secure)
+    public void ASavedPlayerReadsBackThroughEachSerializerAndFileWrapper(ISerialize serializer, bool secure)
     {
         User user = Player(u =>
         {
@@ -92,7 +92,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void J26_TheMockAndICloudSaveServersKeepWhatTheySave()
+    public void TheMockAndICloudSaveServersKeepWhatTheySave()
     {
         Player();
         var saved = new byte[] { 1, 2, 3 };
